@@ -1,0 +1,24 @@
+using System;
+using System.Windows.Forms;
+using LeafModelBase.Model;
+using LeafModelBase.Common;
+using LeafModelBase.Common.UI;
+using ObdaRa.utils.UI;
+using ObdaRa;
+using ObdaRa.Utils;
+using ObdaRa.UI;
+using LnControls;
+using LnControls.UI;
+namespace ObdaRa.utils.UI
+{
+    /// <summary>
+    /// Start is 0 and the default; Error ends a run just as End does.
+    /// </summary>
+    public enum States
+    {
+        Start,
+        Progress,
+        End,
+        Error
+    }
+}

@@ -1,0 +1,132 @@
+using System;
+
+namespace RallaLix.Model
+{
+	/// <summary>
+	/// Class shows what could directly be p2p shared. There are defined constants only for now... almost.
+	/// </summary>
+	public class TypeOfShare
+	{
+		// Defines what type is a share
+		public const int File = 1;
+		public const int Game = 2;
+		public const int Video = 3;
+		public const int RDC = 4;
+		
+		public const int None = 0;
+
+		/// <summary>
+		///  !!! Don't TOUCH it !For now you must add new shared type here!!!!
+		/// </summary>
+		/// <returns>Number of shared types</returns>
+		public static int ShareCount() 
+		{
+			return 4;
+		}
+
+		protected int currentType;
+
+		public static implicit operator TypeOfShare(int value)
+		{
+			TypeOfShare tps = new TypeOfShare();
+			if(value <= TypeOfShare.RDC && value >= TypeOfShare.None)
+				tps.currentType = value;
+			return tps;
+		}
+
+		public static implicit operator TypeOfShare(string value)
+		{
+			TypeOfShare tps = new TypeOfShare();
+			switch (value.Trim().ToLower())
+			{
+				case "file": tps.currentType = File; break;
+				case "game": tps.currentType = Game; break;
+				case "video": tps.currentType = Video; break;
+				case "rdc": tps.currentType = RDC; break;
+				case "none": tps.currentType = None; break;
+				default: tps.currentType = None; break;
+			}
+			return tps;
+		}
+
+		/// <summary>
+		/// The equality operator for this class.
+		/// </summary>
+		/// <param name="st1">TypeOfShare #1</param>
+		/// <param name="st2">TypeOfShare #2</param>
+		/// <returns>True if the 2 TypeOfShares have the same type</returns>
+		public static bool operator ==(TypeOfShare st1, TypeOfShare st2) 
+		{
+			// If either is null, return false.
+			if ((object)st1 == null || (object)st2 == null)
+			{
+				return false;
+			}
+			
+			// Return true if the fields match:
+			return st1.currentType == st2.currentType;
+		}
+
+		/// <summary>
+		/// The inequality operator.
+		/// </summary>
+		/// <param name="st1">TypeOfShare #1</param>
+		/// <param name="st2">TypeOfShare #2</param>
+		/// <returns>True if the 2 TypeOfShares have different types</returns>
+		public static bool operator !=(TypeOfShare st1, TypeOfShare st2) 
+		{
+			return !(st1.currentType == st2.currentType);
+		}
+
+		public override string ToString()
+		{
+			switch (currentType) 
+			{
+				case TypeOfShare.File: return "File";
+				case TypeOfShare.Game: return "Game";
+				case TypeOfShare.Video: return "Video";
+				case TypeOfShare.RDC: return "RDC";
+				default: return "None"; 
+			}
+		}
+	}
+
+	/// <summary>
+	/// Describes the type of share
+	/// </summary>
+	public class ShareType : IDisposable
+	{
+		private bool isPermissions_ = false;
+		private TypeOfShare type_ = TypeOfShare.None;
+
+		public ShareType(TypeOfShare shrType)
+		{
+			this.type_ = shrType;
+		}
+
+		public ShareType(string shrType, bool Permissions)
+		{
+			this.isPermissions_ = Permissions;
+			this.type_ = shrType;
+		}
+
+		#region Public properties
+		public TypeOfShare TypeOfShare
+		{
+			get { return this.type_; }
+			set { this.type_ = value; }
+		}
+		public bool IsPermissions
+		{
+			get { return this.isPermissions_; }
+			set { this.isPermissions_ = value; }
+		}
+		#endregion
+
+		#region IDisposable Members
+		public void Dispose()
+		{
+		}
+		#endregion
+	}
+}
