@@ -1,0 +1,11 @@
+using p2pclient;
+using Xunit;
+
+public class P2PClientTests
+{
+    [Fact]
+    public void GetInstanceReturnsTheOneManager()
+    {
+        Assert.Same(P2PClientManager.GetInstance(), P2PClientManager.GetInstance());
+    }
+}
