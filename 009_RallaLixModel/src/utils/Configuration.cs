@@ -10,7 +10,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using RallaLix.Model;
-using RallaLix.Model.controls;
 
 using NorvaLor;
 
@@ -366,7 +365,7 @@ namespace RallaLix.Model.utils
 		}
 		#endregion
 		
-		public virtual string GetSpecialFolderPath(CSIDL idplace)
+		public virtual string GetSpecialFolderPath(Win32API.CSIDL idplace)
 		{
 			StringBuilder pszPath = new StringBuilder(260);
 			bool res = Win32API.SHGetSpecialFolderPath(IntPtr.Zero, pszPath, (int) idplace, false);

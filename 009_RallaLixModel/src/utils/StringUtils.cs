@@ -4,7 +4,6 @@ using System;
 using System.Text;
 using System.Text.RegularExpressions;
 
-using RallaLix.Model.DTO;
 
 using System.IO;
 using System.Collections.Generic;

@@ -1,0 +1,423 @@
+/*
+ * Stand-in for the native P2P engine lnp2pnative.dll, which 002 p2pclient
+ * (P2PClientManager.cs) calls through DllImport and which can't be had here.
+ *
+ * This is a plain stand-in: it builds no tunnels and talks to no server. It keeps the
+ * state the calls ask for (parameters, listeners, connections, route rules) and runs the
+ * callbacks the real engine would run, so that the project's code can go on:
+ *  - own IP (get_ip_p2p_native): engine parameter "peer_host" if set, else the environment
+ *    variable LEAF_P2P_IP, else "127.0.0.1" (a host name is resolved to IPv4 locally);
+ *  - a peer's tunnel IP (get_ip_p2pconn_native): only while a connection to the peer is
+ *    open; parameter "peer_ip_<peer>" (engine or peer parameters), else the environment
+ *    variable LEAF_P2P_PEER_IP_<peer>, else "127.0.0.1"; -1 and "" when no tunnel is open;
+ *  - each process has one engine, so a packet sent to the engine's own name (the name
+ *    given to start) is handed to the incoming-packet callbacks of the active inbound
+ *    route rules for that name; packets to any other peer are dropped.
+ * Strings passed back through the callback structs are UTF-16, as on Windows.
+ * stubs/native.targets builds it into bin/liblnp2pnative.so, where Mono finds it.
+ */
+#include <stdint.h>
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <strings.h>
+#include <pthread.h>
+#include <netdb.h>
+#include <arpa/inet.h>
+
+#define API __attribute__((visibility("default")))
+typedef int BOOL;
+typedef uint16_t wchar16;
+
+typedef struct {
+    void (*license_error)(int, const wchar16 *);
+    void (*new_connection)(const wchar16 *, const wchar16 *, int, const wchar16 *);
+    void (*close_connection)(const wchar16 *peer, const wchar16 *conn);
+    void (*lost_server_connection)(void);
+    void (*restore_server_connection)(void);
+    void (*terminate)(int flag);
+    void (*terminated)(void);
+    void *data;
+} P2PListener;
+
+typedef struct {
+    void (*opened)(void);
+    BOOL (*network_data_changed)(const wchar16 *, const wchar16 *, const wchar16 *, int);
+    void (*closed)(void);
+    void *data;
+} P2PAdapterListener;
+
+typedef struct {
+    void (*new_try)(void);
+    void (*progress_max)(int);
+    void (*progress_next)(void);
+    void (*progress_done)(void);
+    void (*progress_error)(int, int, const wchar16 *);
+    void (*encryption_none)(void);
+    void (*encryption_error)(int);
+    void (*connected)(void);
+    void *data;
+} P2PConnPgrsHandler;
+
+typedef void (*PktProc)(void *buf, int nbytes, const char *peer);
+
+typedef struct Param { char *name, *val; struct Param *next; } Param;
+typedef struct Conn { char *peer, *conn; struct Conn *next; } Conn;
+typedef struct Rule {
+    char *src, *dst, *peer; int sport, dport, proto, dir; PktProc in, out; struct Rule *next;
+} Rule;
+
+#define PROGRESS_STEPS 3
+
+static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
+static Param *params, *p2pparams;
+static Conn *conns;
+static Rule *rules;
+static int rules_active = 1;
+static char *own_name;          /* non-NULL while started */
+static P2PListener listener;
+static P2PAdapterListener adapter;
+
+static char *dup_or_null(const char *s) { return s ? strdup(s) : NULL; }
+static void conn_free(Conn *c) { free(c->peer); free(c->conn); free(c); }
+static void rule_free(Rule *r) { free(r->src); free(r->dst); free(r->peer); free(r); }
+static int same(const char *a, const char *b) { return (!a || !b) ? a == b : strcmp(a, b) == 0; }
+
+/* UTF-8 -> NUL-terminated UTF-16 (malloc'd; NULL in gives NULL out). */
+static wchar16 *to_w16(const char *s) {
+    if (!s) return NULL;
+    size_t n = strlen(s), o = 0;
+    wchar16 *w = malloc((n + 1) * sizeof(wchar16));
+    if (!w) return NULL;
+    const unsigned char *p = (const unsigned char *)s;
+    while (*p) {
+        uint32_t c = *p++;
+        int more = c >= 0xF0 ? 3 : c >= 0xE0 ? 2 : c >= 0xC0 ? 1 : 0;
+        if (more) c &= 0x3F >> more;
+        while (more-- > 0 && (*p & 0xC0) == 0x80) c = (c << 6) | (*p++ & 0x3F);
+        if (c >= 0x10000 && c <= 0x10FFFF) {
+            c -= 0x10000;
+            w[o++] = (wchar16)(0xD800 | (c >> 10));
+            w[o++] = (wchar16)(0xDC00 | (c & 0x3FF));
+        } else w[o++] = (wchar16)(c > 0xFFFF ? 0xFFFD : c);
+    }
+    w[o] = 0;
+    return w;
+}
+
+/* ---- parameters (name -> value as text) ---- */
+static void param_set(Param **tab, const char *name, const char *val) {
+    if (!name) return;
+    pthread_mutex_lock(&lock);
+    Param **pp = tab;
+    while (*pp && strcmp((*pp)->name, name) != 0) pp = &(*pp)->next;
+    if (*pp) {
+        Param *p = *pp;
+        free(p->val);
+        if (val) p->val = strdup(val);
+        else { *pp = p->next; free(p->name); free(p); }
+    } else if (val) {
+        Param *p = calloc(1, sizeof *p);
+        if (p) { p->name = strdup(name); p->val = strdup(val); p->next = *tab; *tab = p; }
+    }
+    pthread_mutex_unlock(&lock);
+}
+
+/* Caller holds the lock; the result stays valid while it does. */
+static const char *param_get(Param *tab, const char *name) {
+    for (; tab; tab = tab->next) if (strcmp(tab->name, name) == 0) return tab->val;
+    return NULL;
+}
+
+static void params_free(Param **tab) {
+    while (*tab) { Param *p = *tab; *tab = p->next; free(p->name); free(p->val); free(p); }
+}
+
+static void param_set_int(Param **tab, const char *name, int val) {
+    char buf[16];
+    snprintf(buf, sizeof buf, "%d", val);
+    param_set(tab, name, buf);
+}
+
+API void set_param_strn_p2p_native(const char *n, const char *v) { param_set(&params, n, v); }
+API void set_param_intn_p2p_native(const char *n, int v) { param_set_int(&params, n, v); }
+API void set_p2pparam_strn_p2p_native(const char *n, const char *v) { param_set(&p2pparams, n, v); }
+API void set_p2pparam_intn_p2p_native(const char *n, int v) { param_set_int(&p2pparams, n, v); }
+API void cleanup_param_all_p2p_native(void) {
+    pthread_mutex_lock(&lock);
+    params_free(&params);
+    params_free(&p2pparams);
+    pthread_mutex_unlock(&lock);
+}
+
+/* Writes an IPv4 address for host (a dotted address or a name resolved locally) into
+ * out, which holds 16 bytes (the default StringBuilder). Returns 0, or -1 with "". */
+static int write_ip(const char *host, char *out) {
+    struct in_addr a;
+    char buf[INET_ADDRSTRLEN] = "";
+    if (host && inet_pton(AF_INET, host, &a) == 1) {
+        inet_ntop(AF_INET, &a, buf, sizeof buf);
+    } else if (host && *host) {
+        struct addrinfo hints = {0}, *res = NULL;
+        hints.ai_family = AF_INET;
+        if (getaddrinfo(host, NULL, &hints, &res) == 0 && res) {
+            inet_ntop(AF_INET, &((struct sockaddr_in *)res->ai_addr)->sin_addr, buf, sizeof buf);
+            freeaddrinfo(res);
+        }
+    }
+    if (out) strcpy(out, buf);
+    return buf[0] ? 0 : -1;
+}
+
+/* ---- engine life ---- */
+API int init_p2p_native(void) { return 0; }
+
+static void forget_all(void) {
+    while (conns) { Conn *c = conns; conns = c->next; conn_free(c); }
+    while (rules) { Rule *r = rules; rules = r->next; rule_free(r); }
+    rules_active = 1;
+    free(own_name); own_name = NULL;
+    memset(&listener, 0, sizeof listener);
+    memset(&adapter, 0, sizeof adapter);
+}
+
+API void destroy_p2p_native(void) { pthread_mutex_lock(&lock); forget_all(); pthread_mutex_unlock(&lock); }
+
+API int start_p2p_alstnr_native(const char *name, const char *pwd, const P2PListener *l,
+                                const P2PAdapterListener *al) {
+    if (!name || !*name || !pwd) return -1;
+    pthread_mutex_lock(&lock);
+    free(own_name);
+    own_name = strdup(name);
+    if (l) listener = *l; else memset(&listener, 0, sizeof listener);
+    if (al) adapter = *al; else memset(&adapter, 0, sizeof adapter);
+    void (*opened)(void) = adapter.opened;
+    pthread_mutex_unlock(&lock);
+    if (opened) opened();
+    return 0;
+}
+
+/* The licence is accepted as given: the stand-in checks no licences. */
+API int start_p2p_alstnr_lkey_native(const char *name, const char *pwd, const void *lic /* {int id; char *str;} */,
+                                     const P2PListener *l, const P2PAdapterListener *al) {
+    (void)lic; return start_p2p_alstnr_native(name, pwd, l, al);
+}
+
+/* Reports a connection closed through the listener (outside the lock) and frees it. */
+static void report_closed(void (*cb)(const wchar16 *, const wchar16 *), Conn *c) {
+    wchar16 *wp = to_w16(c->peer), *wc = to_w16(c->conn);
+    if (cb) cb(wp, wc);
+    free(wp); free(wc); conn_free(c);
+}
+
+/* Closes every connection (close_connection for each), the adapter (closed), then
+ * reports terminated. */
+API void stop_p2p_native(void) {
+    pthread_mutex_lock(&lock);
+    P2PListener l = listener;
+    void (*closed)(void) = own_name ? adapter.closed : NULL;
+    Conn *list = conns;
+    conns = NULL;
+    forget_all();
+    pthread_mutex_unlock(&lock);
+    while (list) { Conn *c = list; list = c->next; report_closed(l.close_connection, c); }
+    if (closed) closed();
+    if (l.terminated) l.terminated();
+}
+
+API int get_ip_p2p_native(char *out) {
+    pthread_mutex_lock(&lock);
+    const char *host = param_get(params, "peer_host");
+    if (!host || !*host) host = getenv("LEAF_P2P_IP");
+    char *h = strdup(host && *host ? host : "127.0.0.1");
+    pthread_mutex_unlock(&lock);
+    int r = write_ip(h, out);            /* may resolve a name: not under the lock */
+    free(h);
+    return r;
+}
+
+/* ---- connections ---- */
+static Conn *conn_find(const char *peer) {
+    Conn *c = conns;
+    while (c && strcmp(c->peer, peer) != 0) c = c->next;
+    return c;
+}
+
+/* enc < 0: not given, so the peer parameter "encryption" decides. */
+static int open_conn(const char *peer, int enc, const char *nconn, const P2PConnPgrsHandler *h) {
+    P2PConnPgrsHandler hd;
+    if (h) hd = *h; else memset(&hd, 0, sizeof hd); /* the caller frees *h on return */
+    pthread_mutex_lock(&lock);
+    if (!own_name || !peer || !*peer) { pthread_mutex_unlock(&lock); return -1; }
+    if (enc < 0) {
+        const char *e = param_get(p2pparams, "encryption");
+        enc = e && (atoi(e) != 0 || strcasecmp(e, "true") == 0);
+    }
+    Conn *c = conn_find(peer);
+    if (!c && (c = calloc(1, sizeof *c)) != NULL) {
+        c->peer = strdup(peer); c->next = conns; conns = c;
+    }
+    if (c) { free(c->conn); c->conn = strdup(nconn ? nconn : ""); }
+    pthread_mutex_unlock(&lock);
+    if (!c) return -1;
+    if (hd.new_try) hd.new_try();
+    if (hd.progress_max) hd.progress_max(PROGRESS_STEPS);
+    for (int i = 0; i < PROGRESS_STEPS; i++) if (hd.progress_next) hd.progress_next();
+    if (hd.progress_done) hd.progress_done();
+    if (enc == 0 && hd.encryption_none) hd.encryption_none();
+    if (hd.connected) hd.connected();
+    return 0;
+}
+
+API int open_p2pconn_native(const char *p, P2PConnPgrsHandler *h) { return open_conn(p, -1, NULL, h); }
+API int open_mtype_p2pconn_native(const char *p, int m, P2PConnPgrsHandler *h) { (void)m; return open_conn(p, -1, NULL, h); }
+API int open_enc_p2pconn_native(const char *p, int e, P2PConnPgrsHandler *h) { return open_conn(p, e, NULL, h); }
+API int open_enc_mtype_p2pconn_native(const char *p, int e, int m, P2PConnPgrsHandler *h) { (void)m; return open_conn(p, e, NULL, h); }
+API int open_adata_p2pconn_native(const char *p, const char *a, P2PConnPgrsHandler *h) { (void)a; return open_conn(p, -1, NULL, h); }
+API int open_adata_mtype_p2pconn_native(const char *p, const char *a, int m, P2PConnPgrsHandler *h) { (void)a; (void)m; return open_conn(p, -1, NULL, h); }
+API int open_enc_adata_p2pconn_native(const char *p, int e, const char *a, P2PConnPgrsHandler *h) { (void)a; return open_conn(p, e, NULL, h); }
+API int open_enc_adata_mtype_p2pconn_native(const char *p, int e, const char *a, int m, P2PConnPgrsHandler *h) { (void)a; (void)m; return open_conn(p, e, NULL, h); }
+API int open_named_p2pconn_native(const char *p, const char *n, P2PConnPgrsHandler *h) { return open_conn(p, -1, n, h); }
+
+/* Unlinks the connection to peer (and, if nconn is given, only with that name). */
+static Conn *conn_take(const char *peer, const char *nconn) {
+    if (!peer) return NULL;
+    for (Conn **pp = &conns; *pp; pp = &(*pp)->next) {
+        Conn *c = *pp;
+        if (strcmp(c->peer, peer) == 0 && (!nconn || strcmp(c->conn, nconn) == 0)) { *pp = c->next; return c; }
+    }
+    return NULL;
+}
+
+API int reject_named_p2pconn_native(const char *peer, const char *nconn, const char *str) {
+    (void)str;
+    pthread_mutex_lock(&lock);
+    Conn *c = conn_take(peer, nconn);
+    pthread_mutex_unlock(&lock);
+    if (c) conn_free(c);
+    return c ? 0 : -1;
+}
+
+API int close_p2pconn_native(const char *peer) {
+    pthread_mutex_lock(&lock);
+    Conn *c = conn_take(peer, NULL);
+    void (*cb)(const wchar16 *, const wchar16 *) = listener.close_connection;
+    pthread_mutex_unlock(&lock);
+    if (c) report_closed(cb, c);
+    return c ? 0 : -1;
+}
+
+API int get_ip_p2pconn_native(const char *peer, char *out) {
+    char *h = NULL;
+    if (out) out[0] = 0;
+    if (!peer || !*peer) return -1;
+    pthread_mutex_lock(&lock);
+    if (conn_find(peer)) {
+        char key[256];
+        snprintf(key, sizeof key, "peer_ip_%s", peer);
+        const char *ip = param_get(params, key);
+        if (!ip) ip = param_get(p2pparams, key);
+        snprintf(key, sizeof key, "LEAF_P2P_PEER_IP_%s", peer);
+        if (!ip) ip = getenv(key);
+        h = strdup(ip && *ip ? ip : "127.0.0.1");
+    }
+    pthread_mutex_unlock(&lock);
+    int r = h ? write_ip(h, out) : -1;
+    free(h);
+    return r;
+}
+
+/* ---- route rules ---- */
+API void apply_route_rules_p2p_native(BOOL on) {
+    pthread_mutex_lock(&lock);
+    rules_active = on != 0;
+    pthread_mutex_unlock(&lock);
+}
+
+API int add_route_rule_inoutproc_p2p_native(const char *src, int sport, const char *dst, int dport,
+                                            int proto, int dir, const char *peer, PktProc in, PktProc out) {
+    Rule *r = calloc(1, sizeof *r);
+    if (!r) return -1;
+    r->src = dup_or_null(src); r->dst = dup_or_null(dst); r->peer = dup_or_null(peer);
+    r->sport = sport; r->dport = dport; r->proto = proto; r->dir = dir; r->in = in; r->out = out;
+    pthread_mutex_lock(&lock);
+    Rule **pp = &rules;                 /* keep them in the order added */
+    while (*pp) pp = &(*pp)->next;
+    *pp = r;
+    pthread_mutex_unlock(&lock);
+    return 0;
+}
+
+API int add_route_rule_inproc_p2p_native(const char *src, int sport, const char *dst, int dport,
+                                         int proto, int dir, const char *peer, PktProc in)
+{ return add_route_rule_inoutproc_p2p_native(src, sport, dst, dport, proto, dir, peer, in, NULL); }
+
+API int add_route_rule_p2p_native(const char *src, int sport, const char *dst, int dport,
+                                  int proto, int dir, const char *peer)
+{ return add_route_rule_inoutproc_p2p_native(src, sport, dst, dport, proto, dir, peer, NULL, NULL); }
+
+/* Removes the first rule with the same seven fields; -1 if there is none. */
+API int del_route_rule_p2p_native(const char *src, int sport, const char *dst, int dport,
+                                  int proto, int dir, const char *peer) {
+    Rule *found = NULL;
+    pthread_mutex_lock(&lock);
+    for (Rule **pp = &rules; *pp; pp = &(*pp)->next) {
+        Rule *r = *pp;
+        if (same(r->src, src) && r->sport == sport && same(r->dst, dst) && r->dport == dport &&
+            r->proto == proto && r->dir == dir && same(r->peer, peer)) {
+            *pp = r->next; found = r; break;
+        }
+    }
+    pthread_mutex_unlock(&lock);
+    if (found) rule_free(found);
+    return found ? 0 : -1;
+}
+
+/* ---- packets ---- */
+#define MAX_PROCS 32
+
+/* A packet to this engine's own name arrives here: it goes once to each distinct
+ * incoming-packet callback of the active inbound rules for that peer (or for any peer). */
+static void deliver(const char *peer, const uint8_t *data, int len) {
+    PktProc procs[MAX_PROCS];
+    int n = 0;
+    char *from = NULL;
+    if (!peer || !data || len <= 0) return;
+    pthread_mutex_lock(&lock);
+    if (own_name && rules_active && strcmp(peer, own_name) == 0) {
+        from = strdup(own_name);
+        for (Rule *r = rules; r && n < MAX_PROCS; r = r->next) {
+            if (r->dir != 1 || !r->in || (r->peer && strcmp(r->peer, peer) != 0)) continue;
+            int dup = 0;
+            for (int i = 0; i < n; i++) dup |= procs[i] == r->in;
+            if (!dup) procs[n++] = r->in;
+        }
+    }
+    pthread_mutex_unlock(&lock);
+    uint8_t *copy = n ? malloc((size_t)len) : NULL;
+    for (int i = 0; copy && i < n; i++) {
+        memcpy(copy, data, (size_t)len);  /* the receiver gets the engine's buffer, not ours */
+        procs[i](copy, len, from);
+    }
+    free(copy);
+    free(from);
+}
+
+API void send_peer_p2ppkt_native(const char *peer, const uint8_t *data, int len) { deliver(peer, data, len); }
+
+/* No peer given: the packet goes to the peers of the active outbound rules, and so reaches
+ * this engine only when one of those peers is its own name. */
+API void send_p2ppkt_native(const uint8_t *data, int len) {
+    int to_self = 0;
+    pthread_mutex_lock(&lock);
+    if (own_name && rules_active)
+        for (Rule *r = rules; r && !to_self; r = r->next)
+            to_self = r->dir == 0 && r->peer && strcmp(r->peer, own_name) == 0;
+    char *self = to_self ? strdup(own_name) : NULL;
+    pthread_mutex_unlock(&lock);
+    if (self) deliver(self, data, len);
+    free(self);
+}
+
+/* Nothing arrives from outside this process: the buffer is left as it is. */
+API void recv_p2ppkt_native(const char *peer, uint8_t *buf, int len) { (void)peer; (void)buf; (void)len; }
