@@ -69,7 +69,7 @@ public class ModelTests
     [Fact]
     public void VersionCheckOffersAnUpdateOnlyForANewerVersion()
     {
-        Configuration.Initialize(false);
+        TestEnvironment.Configure();
         // What the installer writes: the installed version.
         var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(LeafBaseRegistry.KEY_LEAFCLIENT);
         object before = key.GetValue(LeafBaseRegistry.VAL_CURRENT_VERSION);

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Resources;
 using System.Windows.Forms;
 using RallaLix.Model.utils.UI;
-using RallaLix.Model.utils.Log;
 using RallaLix.Model.Properties;
 using RallaLix.Model.utils;
 using NorvaLor.Properties;

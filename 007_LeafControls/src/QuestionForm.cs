@@ -6,7 +6,6 @@ using System.Resources;
 
 using RallaLix.Model.utils;
 using RallaLix.Model.utils.UI;
-using RallaLix.Model.utils.Win32;
 
 namespace Leaf.Controls
 {
@@ -259,13 +258,13 @@ namespace Leaf.Controls
 			}
 							
 			Bitmap icon = null;
-			// Info shows the warning image. Any other icon type leaves the picture box unchanged.
+			// Any other icon type leaves the picture box unchanged.
 			if(iCon.Equals(TypeIcon.Question))
 				icon = NorvaLor.Resources.Message_Window_Question;
 			if(iCon.Equals(TypeIcon.Error))
 				icon = NorvaLor.Resources.Message_Window_Error;
 			if(iCon.Equals(TypeIcon.Info))
-				icon = NorvaLor.Resources.Message_Window_Warning;
+				icon = NorvaLor.Resources.Message_Window_Message;
 			
 			if(icon != null)
 				this.pctrBox.Image = icon;

@@ -33,7 +33,7 @@ namespace Leaf.Controls
 		
 		~TextProgressBar()
 		{
-			this.Dispose();
+			this.Dispose(false);
 		}
 		
 		protected override void Dispose(bool disposing)

@@ -75,7 +75,7 @@ namespace Leaf.Controls
       /// </summary>
       ~ToastForm()
       {
-        this.Dispose();
+        this.Dispose(false);
       }
 
       #endregion factory
@@ -418,6 +418,7 @@ namespace Leaf.Controls
         const int SC_MOVE = 0xF010;
         const int WS_EX_NOACTIVATE = 0x08000000;
         const int WS_EX_TOPMOST = 0x00000008;
+        const int GWL_EXSTYLE = -20;
 
           // The system uses the low four bits of wParam, so the command is masked with 0xFFF0
           // before comparing. SC_CLOSE, from the close button or Alt+F4, hides the form instead of
@@ -432,10 +433,11 @@ namespace Leaf.Controls
             // Dropping SC_MOVE keeps the toast at its computed corner; dragging the caption does
             // nothing.
             return /* stop the procession */;
-          } else if (m.Msg == WM_STYLECHANGING)
+          } else if (m.Msg == WM_STYLECHANGING && m.WParam.ToInt32() == GWL_EXSTYLE)
           {
             // lParam points to a STYLESTRUCT. NOACTIVATE and TOPMOST are forced into both the old
-            // and new styles, so any style change keeps the toast non-activating and on top.
+            // and new extended styles, so any extended-style change keeps the toast non-activating
+            // and on top.
             STYLESTRUCT style = (STYLESTRUCT) Marshal.PtrToStructure(m.LParam, typeof (STYLESTRUCT));
             style.styleOld |= WS_EX_NOACTIVATE | WS_EX_TOPMOST;
             style.styleNew |= WS_EX_NOACTIVATE | WS_EX_TOPMOST;

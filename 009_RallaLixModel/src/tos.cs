@@ -96,6 +96,10 @@ namespace RallaLix.Model
 	/// </summary>
 	public class ShareType : IDisposable
 	{
+		// The share type numbers that FileShare and RDCShare (016) take.
+		public const int File = TypeOfShare.File;
+		public const int RDC = TypeOfShare.RDC;
+
 		private bool isPermissions_ = false;
 		private TypeOfShare type_ = TypeOfShare.None;
 

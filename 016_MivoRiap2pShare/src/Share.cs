@@ -10,7 +10,7 @@ namespace MivoRia.p2p.Share
 	/// Parent class for all shares.
 	/// </summary>
 
-	public abstract class Share
+	public abstract partial class Share
 	{
 		#region data members
 
@@ -173,9 +173,9 @@ namespace MivoRia.p2p.Share
 			else
 			{
 				Share refShare = (Share)obj;
-				// Only Name and Type are compared. GetHashCode is not overridden, so equal shares
+				// Name, Type and network are compared. GetHashCode is not overridden, so equal shares
 				// can hash differently when used as keys.
-				if(refShare.Name.Equals(Name) && refShare.Type == Type)
+				if(refShare.Name.Equals(Name) && refShare.Type == Type && refShare.NetId == NetId)
 				{
 					 bRet = true;
 				}

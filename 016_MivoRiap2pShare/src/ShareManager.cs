@@ -10,7 +10,6 @@ using RallaLix.Model;
 using RallaLix.Model.utils;
 using RallaLix.Model.Collection;
 using System.Threading;
-using RallaLix.Model.tp;
 
 #region Class ShareManager
 namespace MivoRia.p2p.Share
@@ -490,7 +489,7 @@ namespace MivoRia.p2p.Share
             int begin = -1;
             for (int i = path.Length - 1; i > 0; i--)
             {
-                begin = path.IndexOf("\\", i, 1);
+                begin = path.IndexOfAny(new char[] { '\\', '/' }, i, 1);
                 if (begin != -1)
                 {
                     break;
@@ -805,7 +804,7 @@ namespace MivoRia.p2p.Share
 			this.games[userId] = this.GetGameInfo(array);
 			if (this.VrfyOnNothing(array))
 			{
-				ChangeRemoteSharesList(null, userId, netId, true);
+				ChangeRemoteSharesList(new ShareCollection(false), userId, netId, false);
 			}
 			else
 			{

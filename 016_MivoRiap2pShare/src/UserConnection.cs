@@ -213,7 +213,7 @@ namespace MivoRia.p2p.Share
                         int count = client.GetStream().Read(readBuffer, 0, readBuffer.Length);
 
                         // 읽은 데이터를 문자열 데이터에 더함
-                        allData += Encoding.ASCII.GetString(readBuffer, 0, count);
+                        allData += Encoding.UTF8.GetString(readBuffer, 0, count);
 
                     } while (client.GetStream().DataAvailable);
 

@@ -1,5 +1,4 @@
 using NorvaLor.Properties;
-using RallaLix.Model.utils.Log;
 using System.Windows.Forms;
 
 namespace Leaf.Controls.Utils

@@ -5,12 +5,8 @@ using System.Windows.Forms;
 using System.Resources;
 
 using RallaLix.Model.utils;
-using RallaLix.Model.utils.Win32;
-using RallaLix.Model.Cache.Config;
 
-using RallaLix.Model.LoginStateMachine;
 
-using RallaLix.xNet.Message.App;
 
 using NorvaLor;
 
@@ -44,7 +40,7 @@ namespace Leaf.Controls.Utils
 		
 		~SplashForm()
 		{
-			this.Dispose();
+			this.Dispose(false);
 		}
 		
 		protected override void Dispose( bool disposing )

@@ -15,7 +15,7 @@ using NorvaLor;
 
 namespace RallaLix.Model.utils
 {
-    public class Configuration: IConfiguration, IDisposable
+    public partial class Configuration: IConfiguration, IDisposable
 	{
 		#region Public consts
 		public static string DefErrorUserAccountMSG = RallaLix.Model.Properties.Settings.Default.DefErrorUserAccountMSG;

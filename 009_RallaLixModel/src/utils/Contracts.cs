@@ -176,12 +176,15 @@ namespace RallaLix.Model.utils.UI
         folder = 7
     }
 
+    /// <summary>
+    /// The options tab to open. The database connection is set on the connection tab.
+    /// </summary>
     public enum TabFocus
     {
         AppSett,
         ConnSett,
+        DbConnection = ConnSett,
         PlugIn,
-        DbConnection,
         Notifications
     }
 
@@ -200,4 +203,12 @@ namespace RallaLix.Model.utils.UI
     }
 
     public delegate void SafetyWindowClosedDelegate<T>(T args);
+}
+
+namespace RallaLix.Model.utils.UI
+{
+    /// <summary>
+    /// Work a window runs in the background: it gets the window's data and returns its result.
+    /// </summary>
+    public delegate object TaskDelegate(object data);
 }

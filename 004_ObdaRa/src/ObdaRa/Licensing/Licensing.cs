@@ -1,5 +1,4 @@
 using System;
-using LnLicensing;
 using ObdaRa;
 using ObdaRa.Utils;
 

@@ -7,7 +7,6 @@ using System.Security.Principal;
 using System.Reflection;
 
 using RallaLix.Model.utils;
-using LeafConstants;
 
 namespace ObdaRa.Utils
 {

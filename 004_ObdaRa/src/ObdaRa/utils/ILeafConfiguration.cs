@@ -2,18 +2,10 @@ using System;
 using System.Diagnostics;
 using System.Windows.Forms;
 
-using LeafModelBase.Model;
-using LeafModelBase.Common;
-using LeafModelBase.Common.UI;
 using LeafModelBase.utils.UI;
 using ObdaRa.Utils;
 using ObdaRa.Licensing;
-using LnLicensing;
-using LnControls;
-using LnControls.UI;
-using LnResources;
 using Microsoft.Win32;
-using Logger;
 
 namespace ObdaRa.Utils
 {

@@ -1,15 +1,8 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using LeafModelBase.Common.UI;
-using LeafModelBase.Common;
-using ObdaRa.UI;
-using LeafModelBase.Model;
 using ObdaRa.Licensing;
 using RallaLix.Model.utils.UI;
-using LnResources;
-using LnControls;
-using LnControls.UI;
 using ObdaRa.Utils;
 
 namespace ObdaRa.Utils

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Remoting;
-using lnmodel;
 
 namespace ObdaRa.Utils
 {

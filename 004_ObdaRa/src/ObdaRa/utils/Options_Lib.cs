@@ -6,9 +6,6 @@ using System.Net.NetworkInformation;
 using Microsoft.Win32;
 using ObdaRa.Utils;
 using LeafModelBase;
-using LeafModelBase.Common;
-using LeafModelBase.Common.UI;
-using LnResources;
 namespace ObdaRa.Utils
 {
     /// <summary>

@@ -551,6 +551,8 @@ namespace LeafModelBase.utils.UI
 			arList.Add(new ComboBoxMember("2", "2"));
 			arList.Add(new ComboBoxMember("3", "3"));
 			arList.Add(new ComboBoxMember("4", "4"));
+			arList.Add(new ComboBoxMember("5", "5"));
+			arList.Add(new ComboBoxMember("6", "6"));
 
 			cbNumR.DataSource = arList;
 			cbNumR.DisplayMember = "Name";

@@ -1,14 +1,8 @@
 using System.Windows.Forms;
-using LeafModelBase.Model;
-using ObdaRa.UI;
-using LeafModelBase.Common;
 using ObdaRa.utils.UI;
 using ObdaRa;
 using ObdaRa.Utils;
-using ObdaRa.UI;
 using LeafModelBase.utils.UI;
-using LnControls;
-using LnControls.UI;
 namespace LeafModelBase.utils.UI
 {
     /// <summary>

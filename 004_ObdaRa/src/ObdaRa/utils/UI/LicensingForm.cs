@@ -329,7 +329,7 @@ namespace ObdaRa.utils.UI
             get { return dResult; }
         }
 
-        public virtual DialogResultExt<ParamContainer> Show(IWin32Window oWner, TypeIcon iCon, params object[] Date)
+        public override IDialogResultExt Show(IWin32Window oWner, TypeIcon iCon, params object[] Date)
         {
             this.logManager = (ILoginManager)Date[0];
             this.task = (TaskDelegate)Date[1];
@@ -461,9 +461,9 @@ namespace ObdaRa.utils.UI
             }
             else
             {
-                // Yes is set even when leaving from the Error page; ShowResult has already stored
-                // Cancel there, and this line overwrites it.
-                dResult.DialogResult = DialogResult.Yes;
+                // Yes only from the End page ("Ok"); leaving the Error page keeps the result already stored.
+                if (btnCancel.Text == "Ok")
+                    dResult.DialogResult = DialogResult.Yes;
 
                 if (!VrfyCancelButtonClick())
                     this.Hide();

@@ -1,14 +1,8 @@
 using System;
 using System.Windows.Forms;
-using LeafModelBase.Model;
-using LeafModelBase.Common;
-using LeafModelBase.Common.UI;
 using ObdaRa.utils.UI;
 using ObdaRa;
 using ObdaRa.Utils;
-using ObdaRa.UI;
-using LnControls;
-using LnControls.UI;
 namespace ObdaRa.utils.UI
 {
     /// <summary>
