@@ -15,11 +15,7 @@ public class DatabaseTests
 
     static DatabaseTests()
     {
-        // DBConnection logs its failures through LeafBaseConfiguration.Instance, as in the program.
-        TestEnvironment.Configure();
-        string data = Path.Combine(Path.GetTempPath(), "leaf-tests-" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(data);
-        DBConnection.Initialize(Path.Combine(data, RallaLix.Model.Properties.Settings.Default.DBName));
+        TestEnvironment.ConfigureDatabase();
         db = DBConnection.Instance;
     }
 

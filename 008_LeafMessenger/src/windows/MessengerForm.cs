@@ -20,7 +20,7 @@ namespace LeafMessenger.windows
 		private const int MinWidth = 335;
 		private const int DefMinHeight = 232;
 
-		private bool isActive = true;
+		private bool isActive = false;
 		private bool isBottom = true;
 
 		private delegate void EnableDelegate(bool enable);
