@@ -12,8 +12,15 @@ namespace RallaLix.Model
 		public const int Game = 2;
 		public const int Video = 3;
 		public const int RDC = 4;
+		public const int p2pDownload = 5;
 		
 		public const int None = 0;
+
+		// The names 003's share panel gives the same types.
+		public const int FILEMGMT = File;
+		public const int GAMING = Game;
+		public const int VPN = Video;
+		public const int VNC = RDC;
 
 		/// <summary>
 		///  !!! Don't TOUCH it !For now you must add new shared type here!!!!

@@ -233,7 +233,7 @@ namespace Leaf.PacketRoutingPlugin
 									{
 										if(len > udp_len_idx)
 										{
-											int udp_len = data[i + udp_len_idx];
+											int udp_len = GetUShort(data,i + udp_len_idx);
 											if(DEBUG)
 												Console.WriteLine("udp length " + udp_len);
 

@@ -50,7 +50,8 @@ namespace Leaf.RouteRuleManager
 					// Removing the last entry for this direction also removes the route rule
 					// itself.
 					this.RemoveRule( userId, netId, InDirection );
-					DelRouteRule( userId, InDirection );
+					if( GetRules( userId, InDirection ).Count == 0 )
+						DelRouteRule( userId, InDirection );
 				}
 				else if ( GetRules( userId, InDirection ).Count > 1 && !isEnable )
 				{

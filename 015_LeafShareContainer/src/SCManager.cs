@@ -7,7 +7,6 @@ using RallaLix.Model.utils;
 using RallaLix.Model.utils.UI;
 
 using Leaf.Security;
-using Leaf.PluginManager;
 using p2pclient;
 using Leaf.RouteRuleManager;
 using Leaf.System.Utils;

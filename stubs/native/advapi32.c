@@ -67,3 +67,23 @@ API BOOL CloseServiceHandle(void *handle)
     errno = ERROR_INVALID_HANDLE;
     return 0;
 }
+
+/* 015 (Leaf.System.Utils.Win32Helpers, LeafShareContainer.utils.NetApi32Helper): there is no
+ * Windows local security policy and no Windows file security here. LsaOpenPolicy fails with
+ * STATUS_NOT_SUPPORTED and GetNamedSecurityInfo with ERROR_NOT_SUPPORTED, so the account rights
+ * and the folder's permissions are left as they are. */
+#define ERROR_NOT_SUPPORTED 50
+#define STATUS_NOT_SUPPORTED 0xC00000BBu
+
+API uint32_t LsaOpenPolicy(void *system_name, void *attributes, uint32_t access, void **policy)
+{
+    *policy = 0;
+    return STATUS_NOT_SUPPORTED;
+}
+
+API uint32_t GetNamedSecurityInfoW(const wchar16 *name, int type, uint32_t info, void **owner,
+                                   void **group, void **dacl, void **sacl, void **descriptor)
+{
+    *owner = *group = *dacl = *sacl = *descriptor = 0;
+    return ERROR_NOT_SUPPORTED;
+}

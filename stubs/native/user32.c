@@ -92,3 +92,114 @@ API uint32_t RegisterWindowMessageW(const wchar16 *name)
     pthread_mutex_unlock(&msg_lock);
     return id;
 }
+
+/*
+ * Menus: 005 AddInLeaf builds its Explorer context menu with CreatePopupMenu, InsertMenuItemW
+ * and SetMenuItemBitmaps; its example reads the menu back as Explorer would (GetSubMenu,
+ * GetMenuStringW, GetMenuItemID). A menu is a list of items in memory and its handle is the
+ * pointer; an item keeps its id, text, submenu and bitmaps.
+ */
+typedef struct menu_item { uint32_t id; struct menu *sub; wchar16 *text; void *bitmaps[2]; } menu_item;
+typedef struct menu { int count; menu_item items[32]; } menu;
+
+typedef struct {
+    uint32_t cbSize, fMask, fType, fState, wID;
+    void *hSubMenu, *hbmpChecked, *hbmpUnchecked;
+    uintptr_t dwItemData;
+    const wchar16 *dwTypeData;
+    uint32_t cch;
+    void *hbmpItem;
+} MENUITEMINFOW;
+
+#define MIIM_ID 0x02
+#define MIIM_SUBMENU 0x04
+#define MIIM_TYPE 0x10
+#define MIIM_STRING 0x40
+#define MF_BYPOSITION 0x400
+
+API menu *CreatePopupMenu(void) { return calloc(1, sizeof(menu)); }
+
+/* The item by position, or else the first item with that command id. */
+static menu_item *find_item(menu *m, uint32_t item, BOOL by_position)
+{
+    if (!m)
+        return NULL;
+    if (by_position)
+        return item < (uint32_t)m->count ? &m->items[item] : NULL;
+    for (int i = 0; i < m->count; i++)
+        if (!m->items[i].sub && m->items[i].id == item)
+            return &m->items[i];
+    return NULL;
+}
+
+API BOOL InsertMenuItemW(menu *m, uint32_t item, BOOL by_position, const MENUITEMINFOW *info)
+{
+    if (!m || !info || m->count == (int)(sizeof m->items / sizeof m->items[0]))
+        return 0;
+    int at = m->count;
+    if (by_position) {
+        if (item < (uint32_t)m->count)
+            at = item;
+    } else {
+        menu_item *before = find_item(m, item, 0);
+        if (!before)
+            return 0;
+        at = before - m->items;
+    }
+    for (int i = m->count; i > at; i--)
+        m->items[i] = m->items[i - 1];
+    m->count++;
+    menu_item *it = &m->items[at];
+    *it = (menu_item){ 0 };
+    if (info->fMask & MIIM_ID)
+        it->id = info->wID;
+    if (info->fMask & MIIM_SUBMENU)
+        it->sub = info->hSubMenu;
+    if ((info->fMask & (MIIM_TYPE | MIIM_STRING)) && info->dwTypeData) {
+        size_t n = 0;
+        while (info->dwTypeData[n]) n++;
+        it->text = malloc((n + 1) * sizeof *it->text);
+        if (it->text)
+            for (size_t i = 0; i <= n; i++) it->text[i] = info->dwTypeData[i];
+    }
+    return 1;
+}
+
+API BOOL SetMenuItemBitmaps(menu *m, uint32_t item, uint32_t flags, void *unchecked, void *checked)
+{
+    menu_item *it = find_item(m, item, (flags & MF_BYPOSITION) != 0);
+    if (!it)
+        return 0;
+    it->bitmaps[0] = unchecked;
+    it->bitmaps[1] = checked;
+    return 1;
+}
+
+API menu *GetSubMenu(menu *m, int position)
+{
+    menu_item *it = find_item(m, (uint32_t)position, 1);
+    return it ? it->sub : NULL;
+}
+
+/* An item that opens a submenu has no command id: -1, as in Windows. */
+API uint32_t GetMenuItemID(menu *m, int position)
+{
+    menu_item *it = find_item(m, (uint32_t)position, 1);
+    return it && !it->sub ? it->id : 0xFFFFFFFF;
+}
+
+API int GetMenuStringW(menu *m, uint32_t item, wchar16 *buffer, int max, uint32_t flags)
+{
+    menu_item *it = find_item(m, item, (flags & MF_BYPOSITION) != 0);
+    int n = 0;
+    if (!it || !it->text)
+        return 0;
+    while (it->text[n]) n++;
+    if (!buffer || max <= 0)
+        return n;
+    if (n > max - 1)
+        n = max - 1;
+    for (int i = 0; i < n; i++) buffer[i] = it->text[i];
+    buffer[n] = 0;
+    return n;
+}

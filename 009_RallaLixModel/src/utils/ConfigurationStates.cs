@@ -31,4 +31,13 @@ namespace RallaLix.Model.utils
             DENIED = 2
         }
     }
+
+    /// <summary>
+    /// IContactBase.InviteStatus as the share editors read it (1: this user's invitation is still
+    /// pending).
+    /// </summary>
+    public enum InviteStatus
+    {
+        INVITE_BYME_PENDING = 1
+    }
 }

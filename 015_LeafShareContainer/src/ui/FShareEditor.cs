@@ -6,15 +6,11 @@ using System.Windows.Forms;
 
 using Leaf.Controls;
 
-using LeafSharing.config.ShareAccess;
 using RallaLix.Model;
 using RallaLix.Model.Collection;
-using RallaLix.Model.Rule;
 using RallaLix.Model.utils;
 using RallaLix.Model.utils.UI;
 using ObdaRa.Utils;
-using ObdaRa.Utils.Net;
-using ObdaRa.Utils.Presentation;
 
 using LeafShareContainer.utils;
 
