@@ -36,4 +36,5 @@ for i in $(seq 50); do
 done
 
 cd bin
-mono Leaf.exe "$@"
+# The client ends its own process (it kills itself), so its exit status says nothing.
+mono Leaf.exe "$@" || true

@@ -8,7 +8,6 @@ namespace LeafClient
     using LeafClient.Services;
 
     using RallaLix.Model.utils;
-    using RallaLix.Model.utils.diag;
     using RallaLix.Model.utils.UI;
     using Leaf.Controls;
     using NorvaLor.Properties;
@@ -458,8 +457,8 @@ namespace LeafClient
     {
         private P2PNetwork p2pNetwork = null;
         private P2PClientManager p2pmanager = null;
-        private P2PListener listener = null;
-        private P2PAdapterListener adptlistener = null;
+        private P2PListener listener;
+        private P2PAdapterListener adptlistener;
         private P2PState p2pState = P2PState.None;
 
         public P2PManager()

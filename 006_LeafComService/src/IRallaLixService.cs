@@ -4,8 +4,6 @@ namespace LeafComService
     using System.EnterpriseServices;
     using System.Runtime.InteropServices;
     using System.Runtime.Remoting;
-    using Sysabex;
-    using Sysabex.Net;
 
     /// <summary>
     /// Summary description for RallaLixService.

@@ -15,7 +15,6 @@ using System.Runtime.Serialization.Formatters;
 using RallaLix.Model;
 using RallaLix.Model.utils;
 using RallaLix.Model.utils.UI;
-using utils = RallaLix.Model.utils;
 
 using RallaLix.Model.Properties;
 using NorvaLor;
@@ -25,6 +24,7 @@ using Leaf.Controls;
 
 namespace LeafComService
 {
+    using utils = RallaLix.Model.utils;
     [ClassInterface(ClassInterfaceType.None),
      ComSourceInterfaces(typeof(IRallaLixServiceEvents))]
     public class RallaLixService : ContextBoundObject, IRallaLixService, IRallaLixServiceEvents_Event, IDisposable, RallaLix.Model.utils.IObjectSafety

@@ -218,9 +218,9 @@ namespace LeafRegasm
                         sb.Append('"');
                     }
 
-                    // Removes the trailing space. An empty segment, such as one after a final ';',
-                    // makes the length negative; that throws and is reported as a format error.
-                    sb.Length -= 1;
+                    // Removes the trailing space; an empty segment (no arguments, or one after a
+                    // final ';') and a quoted segment without a switch have none.
+                    if (sb.Length > 0 && sb[sb.Length - 1] == ' ') sb.Length -= 1;
 
                     foreach (string name in task_names)
                     {

@@ -49,6 +49,8 @@ namespace lnscrunner
 					string uid = string.Empty;
 					string file = string.Empty;
 
+                    try
+                    {
                     using (LinkCreater lc = new LinkCreater(path))
                     {
                         lc.Read();
@@ -73,8 +75,6 @@ namespace lnscrunner
                         file = lc.Target;
                     }
 
-                    try
-                    {
                         RallaLixService svc = new RallaLixService();
                         svc.OpenURL(0, file, cred, pswd);
                     }

@@ -3,9 +3,7 @@ using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 
-using RallaLix.Events;
 using RallaLix.Model.utils;
-using RallaLix.Localization;
 using RallaLix.Model.utils.UI;
 
 using Leaf.ThreadPool;
@@ -14,7 +12,6 @@ using Leaf.Controls;
 using Utils;
 using LeafClient;
 using LeafClient.CalmeTrovc;
-using LeafClientApp.Common;
 
 using NorvaLor.Properties;
 

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using AddIn.Leaf.Explorer.Extension;
 using AddIn.Leaf.Explorer.Extension.Import;
+using RallaLix.Model.utils;
 using IDataObject = AddIn.Leaf.Explorer.Extension.Import.IDataObject;
 using Properties = AddIn.Leaf.Explorer.Extension.Properties;
 

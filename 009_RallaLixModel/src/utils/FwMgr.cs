@@ -118,8 +118,8 @@ namespace RallaLix.Model.utils
 
 		public void Dispose()
 		{
-			Marshal.ReleaseComObject(nfautapp);
-			Marshal.ReleaseComObject(fwMgr);
+			if (nfautapp != null) Marshal.ReleaseComObject(nfautapp);
+			if (fwMgr != null) Marshal.ReleaseComObject(fwMgr);
 		}
 
 		#endregion

@@ -240,7 +240,7 @@ namespace RallaLix.Model.utils {
         /// Called both directly and from the finalizer.
         /// </summary>
         public void Dispose() {
-            netAdapterCongigurator.Dispose();
+            if (netAdapterCongigurator != null) netAdapterCongigurator.Dispose();
             GC.Collect();
         }
     }

@@ -5,8 +5,8 @@
  *    signup, login, lookupContacts. It keeps the accounts it is given (in the --accounts file,
  *    else in memory) and refuses a wrong password;
  *  - the config service (NorvaLor setting CONFIG_SERVER): any other GET is answered 200;
- *  - the version file (NorvaLor setting LINK_VERSION_APP): GET /<name of --version-file> serves
- *    that file as it is on disk at the time of the request.
+ *  - the version file (NorvaLor setting LINK_VERSION_APP): GET /version2.xml serves the
+ *    --version-file as it is on disk at the time of the request.
  * It listens on http://127.0.0.1:<port>/ only. Usage:
  *   mono LeafDataStore.exe --port N [--accounts FILE] [--version-file FILE]
  */
@@ -149,7 +149,7 @@ namespace LeafDataStore
             {
                 if (context.Request.HttpMethod == "POST")
                     Call(context);
-                else if (versionFile != null && context.Request.Url.AbsolutePath == "/" + Path.GetFileName(versionFile))
+                else if (versionFile != null && context.Request.Url.AbsolutePath == "/version2.xml")
                     Send(context, 200, "text/xml", File.ReadAllBytes(versionFile));
                 else
                     Send(context, 200, "text/xml", Encoding.UTF8.GetBytes("<config/>"));

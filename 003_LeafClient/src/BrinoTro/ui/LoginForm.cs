@@ -6,8 +6,7 @@ using System.Windows.Forms;
 
 using ObdaRa.Utils;
 using LeafModelBase.utils.UI;
-using RallaLix.Controllers;
-using RallaLix.Model.DB;
+using BrinoTroApp = LeafClient.LeafClientApp;
 using RallaLix.Model.utils.UI;
 using RallaLix.Model.utils;
 using Leaf.Controls;

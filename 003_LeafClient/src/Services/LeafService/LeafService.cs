@@ -151,9 +151,8 @@ namespace LeafClient.Services.LeafService
         {
             get
             {
-                // Throws if MainWindow is null or not a MainForm, since nothing guards the cast
-                // here.
-                return (LeafClientApp.MainWindow as MainForm).IsLoaded;
+                // False while MainWindow is null or still the splash.
+                return LeafClientApp.MainWindow is MainForm && (LeafClientApp.MainWindow as MainForm).IsLoaded;
                
             }
         }

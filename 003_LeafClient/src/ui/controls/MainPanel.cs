@@ -676,7 +676,7 @@ namespace LeafClient.ui.controls
                 {
                     // The node display is reset before the close task is set, so the tree stops
                     // showing the virtual connection right away.
-                    node.DisableNode((int)P2PCONN_STATUS.HAS_VIRTUALCONN);
+                    node.DisableNode(P2PCONN_STATUS.HAS_VIRTUALCONN);
                     node.VirtualConn.ConnTask = P2PCONN_TASK.CLOSE;
                 }
             }

@@ -215,7 +215,7 @@ namespace LeafClient.ui.controls
 			{
 				// Each set is logged to the console with the new count and the user id.
 				_CountTryingP2PConn = value;
-				((Configuration)Utils.LeafConfiguration.Instance).ToConsole("Current count of the connection trying is {0} for user - {1}", new string[] { _CountTryingP2PConn.ToString(), UserId });
+				((Configuration)Utils.Utils.LeafConfiguration.Instance).ToConsole("Current count of the connection trying is {0} for user - {1}", new string[] { _CountTryingP2PConn.ToString(), UserId });
 			}
 		}
 		public string UserId = string.Empty;

@@ -1,7 +1,6 @@
 using System.Collections;
 using RallaLix.Model;
 using RallaLix.Model.Collection;
-using LeafClient.Utils;
 
 namespace LeafClient.ui.controls
 {
@@ -107,8 +106,7 @@ namespace LeafClient.ui.controls
         public ShareCollection GetRemoteShares()
         {
             ShareCollection sharesRet = new ShareCollection();
-            LeafShareContainer scs = LeafShareContainer.SCManager;
-            ShareCollection shares = scs.GetRemoteShares(network.NetworkOwner, network.NetID);
+            ShareCollection shares = LeafShareContainer.SCManager.GetRemoteShares(network.NetworkOwner, network.NetID);
             foreach (IShareBase share in shares)
             {
                 // Only shares of type 2 are kept; the same type value is passed to GetLocalShare.

@@ -7,6 +7,7 @@ using NorvaLor;
 using RallaLix.Model.utils;
 using LeafModelBase.utils.UI;
 using RallaLix.Model.utils.UI;
+using BrinoTro.ui;
 
 namespace LeafClient.ui.helpers
 {
@@ -85,6 +86,9 @@ namespace LeafClient.ui.helpers
             Form owner
             )
         {
+            // The dialog is shown again after a log-out; Mono keeps the OK of its last sign-in, so
+            // closing it would read as another sign-in.
+            logindlg.DialogResult = DialogResult.Cancel;
             DialogResult result = logindlg.ShowDialog(owner);
             // The auto-login choice is written back only when the dialog returns OK; a cancelled
             // login keeps the previous setting.

@@ -1,0 +1,162 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using System.Xml;
+
+using RallaLix.Model;
+using RallaLix.Model.Collection;
+using RallaLix.Model.utils;
+
+namespace LeafClient.ui.controls
+{
+    /// <summary>
+    /// One network in the main panel: its members (MemberNode, with their ShareNode children) in a
+    /// tree.
+    /// </summary>
+    public class NetworkViewer : TreeView, INetwork
+    {
+        private MainPanel owner;
+        private List<ShareType> shareTypes = new List<ShareType>();
+
+        public NetworkViewer(MainPanel owner)
+        {
+            this.owner = owner;
+        }
+
+        public string NetID { get; set; }
+        public string NetworkName { get; set; }
+        public string NetworkOwner { get; set; }
+        public bool AutoConnect { get; set; }
+        public bool P2PConnected { get; set; }
+        public bool IsRanAutoConn { get; set; }
+
+        public List<ShareType> ShareTypes
+        {
+            get { return shareTypes; }
+        }
+
+        /// <summary>
+        /// "My name" for the user's own network, else "First's name" after the owner's first name.
+        /// </summary>
+        public string FullNetworkName
+        {
+            get
+            {
+                if (NetworkOwner == Utils.Utils.LeafConfiguration.Instance.UserSettings.Name)
+                    return string.Format("My {0}", NetworkName);
+                IContactBase networkOwner = Contacts.GetObjectById(NetworkOwner);
+                return string.Format("{0}'s {1}", networkOwner != null ? networkOwner.FirstName : NetworkOwner, NetworkName);
+            }
+        }
+
+        /// <summary>
+        /// The member nodes of the tree (the "No members" placeholder among them).
+        /// </summary>
+        public ContactCollection Contacts
+        {
+            get
+            {
+                ContactCollection contacts = new ContactCollection();
+                foreach (TreeNode node in Nodes)
+                {
+                    if (node is MemberNode)
+                        contacts.Add((MemberNode)node);
+                }
+                return contacts;
+            }
+        }
+
+        private MemberNode Member(string userId)
+        {
+            return (MemberNode)Contacts.GetObjectById(userId);
+        }
+
+        /// <summary>
+        /// A member gets the share nodes given when it comes online.
+        /// </summary>
+        public void ChangeStatus(string userId, int status, ICollection<IBaseNode> nodes)
+        {
+            MemberNode member = Member(userId);
+            if (member == null)
+                return;
+            member.Status = status;
+            if (status == (int)UserState.isConnected && member.Nodes.Count == 0)
+                foreach (IBaseNode node in nodes)
+                    member.Nodes.Add((TreeNode)node);
+        }
+
+        /// <summary>
+        /// INITIALIZED: the member is connected at ip; any other status shows it disconnected.
+        /// </summary>
+        public void ChangeConnectionStatus(string userId, P2PCONN_STATUS connStatus, string ip)
+        {
+            MemberNode member = Member(userId);
+            if (member == null)
+                return;
+            if (connStatus == P2PCONN_STATUS.INITIALIZED)
+            {
+                member.IP = ip;
+                member.EnableNode();
+            }
+            else
+            {
+                member.DisableNode(connStatus);
+            }
+        }
+
+        public string ToXml()
+        {
+            return string.Format("<Network NetId=\"{0}\" AutoConnect=\"{1}\" />", System.Security.SecurityElement.Escape(NetID), AutoConnect);
+        }
+
+        public void FromXml(string xmlText)
+        {
+            XmlDocument document = new XmlDocument();
+            document.LoadXml(xmlText);
+            AutoConnect = bool.Parse(document.DocumentElement.GetAttribute("AutoConnect"));
+        }
+
+        public void Destroy(bool removed)
+        {
+            Nodes.Clear();
+            Dispose();
+        }
+
+        public void RefreshTreeView()
+        {
+            Refresh();
+        }
+
+        /// <summary>
+        /// The member's file share node is enabled while the member shares something in this
+        /// network.
+        /// </summary>
+        public void ChangeShareState(string userId)
+        {
+            MemberNode member = Member(userId);
+            if (member != null)
+                member.EnableShare(LeafShareContainer.SCManager.GetRemoteShares(userId, NetID).Count > 0, ObdaRa.Utils.DEFAULTID.File);
+        }
+
+        public void ConnectedXbox(string userId) { SetXbox(userId, true); }
+        public void ClientConnectedXbox(string userId) { SetXbox(userId, true); }
+        public void ClientWasConnectedXbox(string userId) { SetXbox(userId, true); }
+        public void ClientDisconnectedXbox(string userId) { SetXbox(userId, false); }
+        public void ClientWasDisconnectedXbox(string userId) { SetXbox(userId, false); }
+
+        /// <summary>
+        /// The member's game server node reads "Disconnect" while the Xbox link is up.
+        /// </summary>
+        private void SetXbox(string userId, bool connected)
+        {
+            MemberNode member = Member(userId);
+            if (member != null && member.XBoxNode != null)
+                member.XBoxNode.Text = connected ? GAMETEXTSTATE.X_off : GAMETEXTSTATE.X_on;
+        }
+
+        public void EnableToolBar(bool enable)
+        {
+            Enabled = enable;
+        }
+    }
+}
