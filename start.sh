@@ -3,8 +3,10 @@
 #  - an X display: Xvfb :99 when DISPLAY is unset; MONO_IOMAP=all for the paths the code writes
 #    with backslashes;
 #  - what the installer would have set: the installed version in the registry (CURRENT_VERSION,
-#    which the version check compares with the version file), and the user in the group the
-#    administrator check asks about (Mono reads roles from the Unix groups);
+#    which the version check compares with the version file), the address of the client's
+#    remote-control object (RemObj_URL) on 127.0.0.1 (Mono's HTTP channel bound to 127.0.0.1
+#    answers only requests addressed to 127.0.0.1, not to the default's "localhost"), and the user
+#    in the group the administrator check asks about (Mono reads roles from the Unix groups);
 #  - the stand-in servers (stubs/DataStore: the datastore web service, the config service and the
 #    version file, LEAF_VERSION_FILE or bin/version2.xml) on 127.0.0.1:8780, where Leaf.exe.config
 #    points; the accounts are kept in ~/.local/share/LeafDataStore/accounts.xml;
@@ -20,7 +22,8 @@ if [ -z "$DISPLAY" ]; then
 fi
 export MONO_IOMAP=all
 
-csharp -e 'Microsoft.Win32.Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\ZalnoRix\Leaf Community Edition", "CURRENT_VERSION", "3.0.0");' >/dev/null
+csharp -e 'Microsoft.Win32.Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\ZalnoRix\Leaf Community Edition", "CURRENT_VERSION", "3.0.0");
+    Microsoft.Win32.Registry.SetValue(@"HKEY_USERS\.DEFAULT\SOFTWARE\ZalnoRix", "RemObj_URL", "http://127.0.0.1:6888/RallaLix.LeafService");' >/dev/null
 getent group Administrator >/dev/null || groupadd Administrator
 id -nG "$(id -un)" | grep -qw Administrator || usermod -aG Administrator "$(id -un)"
 

@@ -40,7 +40,7 @@ public class ClientTests
     /// engine stand-in, the options), with the datastore stand-in on a free port of 127.0.0.1 as
     /// its config service and datastore.
     /// </summary>
-    class Client : IDisposable
+    internal class Client : IDisposable
     {
         readonly LeafDataStore.DataStoreServer server;
 
@@ -85,7 +85,7 @@ public class ClientTests
     /// has its own timer, started before the previous step acts (Mono does not run a timer's Tick
     /// again while it runs). Dispose stops them.
     /// </summary>
-    sealed class Steps : IDisposable
+    internal sealed class Steps : IDisposable
     {
         readonly List<Timer> timers = new List<Timer>();
 
@@ -116,22 +116,22 @@ public class ClientTests
         }
     }
 
-    static Steps Drive(params KeyValuePair<Type, Action<Form>>[] steps)
+    internal static Steps Drive(params KeyValuePair<Type, Action<Form>>[] steps)
     {
         return new Steps(steps);
     }
 
-    static KeyValuePair<Type, Action<Form>> On<T>(Action<T> act) where T : Form
+    internal static KeyValuePair<Type, Action<Form>> On<T>(Action<T> act) where T : Form
     {
         return new KeyValuePair<Type, Action<Form>>(typeof(T), f => act((T)f));
     }
 
-    static Control Find(Form form, string name)
+    internal static Control Find(Form form, string name)
     {
         return form.Controls.Find(name, true).Single();
     }
 
-    static void Pump(Func<bool> done, int seconds = 20)
+    internal static void Pump(Func<bool> done, int seconds = 20)
     {
         DateTime end = DateTime.Now.AddSeconds(seconds);
         while (!done() && DateTime.Now < end)

@@ -40,7 +40,9 @@ public class ServiceToolsTests
         // The windows of the service object, in the order they open; each is closed or declined.
         List<string> shown = new List<string>();
         Timer timer = new Timer { Interval = 100 };
-        timer.Tick += delegate
+        // The window may open and close between two ticks, so the forms are also looked at
+        // whenever the message loop goes idle.
+        EventHandler scan = delegate
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
             {
@@ -52,6 +54,8 @@ public class ServiceToolsTests
                     form.Close();
             }
         };
+        timer.Tick += scan;
+        Application.Idle += scan;
 
         // With no client running the service would start the install folder's Leaf.exe.
         string cwd = Environment.CurrentDirectory;
@@ -66,6 +70,7 @@ public class ServiceToolsTests
         }
         finally
         {
+            Application.Idle -= scan;
             timer.Dispose();
             Environment.CurrentDirectory = cwd;
         }

@@ -132,6 +132,7 @@ namespace LeafClient
                         // OptionsHelper is created.
                         if (!IsAppVersionValid())
                             return;
+                        Services.LeafService.LeafClient.Publish();
                         Application.Run(mainwindow);
                     }
                 }
@@ -146,6 +147,9 @@ namespace LeafClient
             }
             finally
             {
+                // Withdrawn first: no remote call reaches the window being disposed, and a copy
+                // restarted below finds the port free.
+                Services.LeafService.LeafClient.Unpublish();
                 if (mainwindow != null && !mainwindow.IsDisposed)
                     mainwindow.Dispose();
                 // The mutex is released before any restart below, so a new copy started from here

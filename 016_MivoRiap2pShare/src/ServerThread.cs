@@ -109,10 +109,6 @@ namespace MivoRia.p2p.Share
 
 					// Allow threads to operate.
 					Thread.Sleep(10);
-
-					// Pumps Windows Forms messages on this thread on each pass of the polling
-					// loop.
-					Application.DoEvents();
 				}								
 			}
 			catch(Exception ex)

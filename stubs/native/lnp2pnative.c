@@ -9,7 +9,14 @@
  *    variable LEAF_P2P_IP, else "127.0.0.1" (a host name is resolved to IPv4 locally);
  *  - a peer's tunnel IP (get_ip_p2pconn_native): only while a connection to the peer is
  *    open; parameter "peer_ip_<peer>" (engine or peer parameters), else the environment
- *    variable LEAF_P2P_PEER_IP_<peer>, else "127.0.0.1"; -1 and "" when no tunnel is open;
+ *    variable LEAF_P2P_PEER_IP_<peer>, else the address the peer's engine last spoke from,
+ *    else "127.0.0.1"; -1 and "" when no tunnel is open;
+ *  - the peer learns of a connection as from the real engine's server: while started, the
+ *    engine listens on UDP <own IP>:<"peer_port", else 6886>; opening a connection to a peer
+ *    sends it "OPEN" (its engine calls new_connection, and the peer accepts with
+ *    open_named_p2pconn or refuses with reject_named_p2pconn), closing or refusing one sends
+ *    "CLOSE" (its engine drops the connection and calls close_connection). The open itself
+ *    does not wait for the answer. Messages from the engine's own name are ignored;
  *  - each process has one engine, so a packet sent to the engine's own name (the name
  *    given to start) is handed to the incoming-packet callbacks of the active inbound
  *    route rules for that name; packets to any other peer are dropped.
@@ -22,8 +29,11 @@
 #include <string.h>
 #include <strings.h>
 #include <pthread.h>
+#include <unistd.h>
 #include <netdb.h>
 #include <arpa/inet.h>
+#include <sys/socket.h>
+#include <sys/time.h>
 
 #define API __attribute__((visibility("default")))
 typedef int BOOL;
@@ -71,6 +81,7 @@ typedef struct Rule {
 
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 static Param *params, *p2pparams;
+static Param *learned;          /* peer -> the address its engine last spoke from */
 static Conn *conns;
 static Rule *rules;
 static int rules_active = 1;
@@ -169,6 +180,119 @@ static int write_ip(const char *host, char *out) {
     return buf[0] ? 0 : -1;
 }
 
+/* ---- signalling between engines (UDP) ---- */
+#define DEFAULT_PEER_PORT 6886
+
+static int sig_fd = -1;
+static pthread_t sig_thread;
+static volatile int sig_running;
+
+/* Caller holds the lock. */
+static int peer_port(void) {
+    const char *p = param_get(params, "peer_port");
+    return p && atoi(p) > 0 ? atoi(p) : DEFAULT_PEER_PORT;
+}
+
+/* Caller holds the lock. The peer's address (malloc'd). */
+static char *peer_addr(const char *peer) {
+    char key[256];
+    snprintf(key, sizeof key, "peer_ip_%s", peer);
+    const char *ip = param_get(params, key);
+    if (!ip) ip = param_get(p2pparams, key);
+    snprintf(key, sizeof key, "LEAF_P2P_PEER_IP_%s", peer);
+    if (!ip) ip = getenv(key);
+    if (!ip) ip = param_get(learned, peer);
+    return strdup(ip && *ip ? ip : "127.0.0.1");
+}
+
+/* Sends "<kind>\t<own name>\t<nconn>" to the peer's engine; nothing when not listening. */
+static void signal_peer(const char *kind, const char *peer, const char *nconn) {
+    char msg[600], ip[INET_ADDRSTRLEN];
+    pthread_mutex_lock(&lock);
+    int fd = sig_fd, port = peer_port();
+    char *host = own_name && peer ? peer_addr(peer) : NULL;
+    if (host) snprintf(msg, sizeof msg, "%s\t%s\t%s", kind, own_name, nconn ? nconn : "");
+    pthread_mutex_unlock(&lock);
+    if (host && fd >= 0 && write_ip(host, ip) == 0) {
+        struct sockaddr_in to = {0};
+        to.sin_family = AF_INET;
+        to.sin_port = htons((uint16_t)port);
+        inet_pton(AF_INET, ip, &to.sin_addr);
+        sendto(fd, msg, strlen(msg), 0, (struct sockaddr *)&to, sizeof to);
+    }
+    free(host);
+}
+
+static Conn *conn_take(const char *peer, const char *nconn);
+API int get_ip_p2p_native(char *out);
+static void report_closed(void (*cb)(const wchar16 *, const wchar16 *), Conn *c);
+
+/* OPEN from a peer: new_connection; CLOSE: the connection is dropped and close_connection. */
+static void *signal_loop(void *arg) {
+    (void)arg;
+    char buf[600], addr[INET_ADDRSTRLEN];
+    while (sig_running) {
+        struct sockaddr_in from;
+        socklen_t len = sizeof from;
+        ssize_t n = recvfrom(sig_fd, buf, sizeof buf - 1, 0, (struct sockaddr *)&from, &len);
+        if (n <= 0) continue;
+        buf[n] = 0;
+        char *save = NULL, *kind = strtok_r(buf, "\t", &save), *peer = strtok_r(NULL, "\t", &save);
+        char *nconn = strtok_r(NULL, "\t", &save);
+        if (!kind || !peer) continue;
+        if (!nconn) nconn = "";
+        inet_ntop(AF_INET, &from.sin_addr, addr, sizeof addr);
+        pthread_mutex_lock(&lock);
+        int ours = own_name && strcmp(peer, own_name) != 0;
+        P2PListener l = listener;
+        Conn *c = ours && strcmp(kind, "CLOSE") == 0 ? conn_take(peer, NULL) : NULL;
+        pthread_mutex_unlock(&lock);
+        if (!ours) continue;
+        param_set(&learned, peer, addr);
+        if (strcmp(kind, "OPEN") == 0 && l.new_connection) {
+            wchar16 *wp = to_w16(peer), *wc = to_w16(nconn), *wa = to_w16("");
+            l.new_connection(wp, wc, 0, wa);
+            free(wp); free(wc); free(wa);
+        } else if (c) report_closed(l.close_connection, c);
+    }
+    return NULL;
+}
+
+/* Listens on <own IP>:<peer port>; without the port (taken by another engine on this
+ * machine) there is no signalling. */
+static void signal_start(void) {
+    char ip[INET_ADDRSTRLEN];
+    if (sig_fd >= 0 || get_ip_p2p_native(ip) != 0) return;
+    pthread_mutex_lock(&lock);
+    int port = peer_port();
+    pthread_mutex_unlock(&lock);
+    int fd = socket(AF_INET, SOCK_DGRAM, 0);
+    struct sockaddr_in me = {0};
+    struct timeval tv = {0, 200000};
+    me.sin_family = AF_INET;
+    me.sin_port = htons((uint16_t)port);
+    inet_pton(AF_INET, ip, &me.sin_addr);
+    setsockopt(fd, SOL_SOCKET, SO_RCVTIMEO, &tv, sizeof tv);
+    if (fd < 0 || bind(fd, (struct sockaddr *)&me, sizeof me) != 0) {
+        if (fd >= 0) close(fd);
+        return;
+    }
+    sig_fd = fd;
+    sig_running = 1;
+    if (pthread_create(&sig_thread, NULL, signal_loop, NULL) != 0) {
+        sig_running = 0; close(fd); sig_fd = -1;
+    }
+}
+
+static void signal_stop(void) {
+    if (sig_fd < 0) return;
+    sig_running = 0;
+    if (!pthread_equal(pthread_self(), sig_thread)) pthread_join(sig_thread, NULL);
+    else pthread_detach(sig_thread);
+    close(sig_fd);
+    sig_fd = -1;
+}
+
 /* ---- engine life ---- */
 API int init_p2p_native(void) { return 0; }
 
@@ -181,7 +305,10 @@ static void forget_all(void) {
     memset(&adapter, 0, sizeof adapter);
 }
 
-API void destroy_p2p_native(void) { pthread_mutex_lock(&lock); forget_all(); pthread_mutex_unlock(&lock); }
+API void destroy_p2p_native(void) {
+    signal_stop();
+    pthread_mutex_lock(&lock); forget_all(); params_free(&learned); pthread_mutex_unlock(&lock);
+}
 
 API int start_p2p_alstnr_native(const char *name, const char *pwd, const P2PListener *l,
                                 const P2PAdapterListener *al) {
@@ -193,6 +320,7 @@ API int start_p2p_alstnr_native(const char *name, const char *pwd, const P2PList
     if (al) adapter = *al; else memset(&adapter, 0, sizeof adapter);
     void (*opened)(void) = adapter.opened;
     pthread_mutex_unlock(&lock);
+    signal_start();
     if (opened) opened();
     return 0;
 }
@@ -210,14 +338,18 @@ static void report_closed(void (*cb)(const wchar16 *, const wchar16 *), Conn *c)
     free(wp); free(wc); conn_free(c);
 }
 
-/* Closes every connection (close_connection for each), the adapter (closed), then
- * reports terminated. */
+/* Closes every connection (its peer is told, close_connection for each), the adapter
+ * (closed), then reports terminated. */
 API void stop_p2p_native(void) {
+    pthread_mutex_lock(&lock);
+    Conn *list = conns;
+    conns = NULL;
+    pthread_mutex_unlock(&lock);
+    for (Conn *c = list; c; c = c->next) signal_peer("CLOSE", c->peer, c->conn);
+    signal_stop();
     pthread_mutex_lock(&lock);
     P2PListener l = listener;
     void (*closed)(void) = own_name ? adapter.closed : NULL;
-    Conn *list = conns;
-    conns = NULL;
     forget_all();
     pthread_mutex_unlock(&lock);
     while (list) { Conn *c = list; list = c->next; report_closed(l.close_connection, c); }
@@ -260,6 +392,7 @@ static int open_conn(const char *peer, int enc, const char *nconn, const P2PConn
     if (c) { free(c->conn); c->conn = strdup(nconn ? nconn : ""); }
     pthread_mutex_unlock(&lock);
     if (!c) return -1;
+    if (!nconn) signal_peer("OPEN", peer, "");   /* a named open answers the peer's OPEN */
     if (hd.new_try) hd.new_try();
     if (hd.progress_max) hd.progress_max(PROGRESS_STEPS);
     for (int i = 0; i < PROGRESS_STEPS; i++) if (hd.progress_next) hd.progress_next();
@@ -289,8 +422,10 @@ static Conn *conn_take(const char *peer, const char *nconn) {
     return NULL;
 }
 
+/* The peer that asked is told (CLOSE) whether or not the connection was kept here. */
 API int reject_named_p2pconn_native(const char *peer, const char *nconn, const char *str) {
     (void)str;
+    signal_peer("CLOSE", peer, nconn);
     pthread_mutex_lock(&lock);
     Conn *c = conn_take(peer, nconn);
     pthread_mutex_unlock(&lock);
@@ -303,6 +438,7 @@ API int close_p2pconn_native(const char *peer) {
     Conn *c = conn_take(peer, NULL);
     void (*cb)(const wchar16 *, const wchar16 *) = listener.close_connection;
     pthread_mutex_unlock(&lock);
+    if (c) signal_peer("CLOSE", c->peer, c->conn);
     if (c) report_closed(cb, c);
     return c ? 0 : -1;
 }
@@ -312,15 +448,7 @@ API int get_ip_p2pconn_native(const char *peer, char *out) {
     if (out) out[0] = 0;
     if (!peer || !*peer) return -1;
     pthread_mutex_lock(&lock);
-    if (conn_find(peer)) {
-        char key[256];
-        snprintf(key, sizeof key, "peer_ip_%s", peer);
-        const char *ip = param_get(params, key);
-        if (!ip) ip = param_get(p2pparams, key);
-        snprintf(key, sizeof key, "LEAF_P2P_PEER_IP_%s", peer);
-        if (!ip) ip = getenv(key);
-        h = strdup(ip && *ip ? ip : "127.0.0.1");
-    }
+    if (conn_find(peer)) h = peer_addr(peer);
     pthread_mutex_unlock(&lock);
     int r = h ? write_ip(h, out) : -1;
     free(h);

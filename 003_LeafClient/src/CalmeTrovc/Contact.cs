@@ -3,7 +3,8 @@ using System.Xml.Serialization;
 namespace LeafClient.CalmeTrovc
 {
   /// <summary>
-  /// <para>A user as the datastore knows it: user id, names, e-mail and status.</para>
+  /// <para>A user as the datastore knows it: user id, names, e-mail and status (1 an address
+  /// invited by e-mail, which has no account), and its address.</para>
   /// </summary>
   [System.Serializable]
   [SoapType(Namespace="urn:com.calmetro.websvc.ds.v2.notification")]
@@ -20,6 +21,10 @@ namespace LeafClient.CalmeTrovc
     private string emailField;
 
     private System.Nullable<int> userStatusField;
+
+    private string ipField;
+
+    private System.Nullable<int> networkStatusField;
 
     [SoapElement(IsNullable=true)]
     public string username {
@@ -68,6 +73,32 @@ namespace LeafClient.CalmeTrovc
       }
       set {
         this.userStatusField = value;
+      }
+    }
+
+    /// <summary>
+    /// <para>The address the user's client reported at its last login.</para>
+    /// </summary>
+    [SoapElement(IsNullable=true)]
+    public string ip {
+      get {
+        return this.ipField;
+      }
+      set {
+        this.ipField = value;
+      }
+    }
+
+    /// <summary>
+    /// <para>In a network's member list: 1 joined, 0 invited and not answered yet.</para>
+    /// </summary>
+    [SoapElement(IsNullable=true)]
+    public System.Nullable<int> networkStatus {
+      get {
+        return this.networkStatusField;
+      }
+      set {
+        this.networkStatusField = value;
       }
     }
   }

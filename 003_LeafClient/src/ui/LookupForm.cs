@@ -67,7 +67,7 @@ namespace LeafClient.ui {
 
 			// It must be placed here, since the form could be closed
 			// before the list view has been filled with the data
-			lookupList.Items.Clear();
+			if (disposing) lookupList.Items.Clear();
 			base.Dispose (disposing);
 		}
 

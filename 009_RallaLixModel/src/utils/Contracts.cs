@@ -59,23 +59,35 @@ namespace RallaLix.Model.utils
         ForRemove
     }
 
+    /// <summary>
+    /// A connection's state. MainPanel sets ESTABLISHED when a link opens and INITIALIZED when it
+    /// is reset, and skips members already ESTABLISHED; the nodes (VirtualP2PConn,
+    /// ReallyP2PConnMap) react to Connected and Disconnected, and start Disconnected. These are one
+    /// state under two names. COMPLETED (an incoming link's answer given, before the link is
+    /// reported open or closed) has no other name.
+    /// </summary>
     public enum P2PCONN_STATE
     {
         INITIALIZED,
         ESTABLISHED,
         COMPLETED,
-        Connected,
-        Disconnected
+        Connected = ESTABLISHED,
+        Disconnected = INITIALIZED
     }
 
+    /// <summary>
+    /// The task pending on a member's connection. MainPanel asks for CONN and CLOSE and clears
+    /// with NONE; VirtualP2PConn counts the attempts by WaitingForConnect, WaitingForDisconnect and
+    /// Enable (its start value): the same three tasks under two names.
+    /// </summary>
     public enum P2PCONN_TASK
     {
         NONE,
         CONN,
         CLOSE,
-        Enable,
-        WaitingForConnect,
-        WaitingForDisconnect
+        Enable = NONE,
+        WaitingForConnect = CONN,
+        WaitingForDisconnect = CLOSE
     }
 
     public delegate object DalvaViaMethodInvoker();

@@ -414,7 +414,7 @@ namespace LeafClient.ui.controls
                 {
                     //A member changed its share list
                     case (int)ClientP2PMessages.SharingFile:
-                        ChangeRemShareList((string)args_.hash["NetID"], (string)args_.hash["IP"]);
+                        ChangeRemShareList((string)args_.hash["NetID"], (string)args_.hash["UserID"]);
                         break;
 
                     //Xbox was connected
@@ -487,8 +487,6 @@ namespace LeafClient.ui.controls
 
                             if (args_ is NetworkEventArgs)
                             {
-                                RemoveNetworkFromExpBar((string)args_.hash["NetID"]);
-
                                 if ((P2P_4D_MESSAGE)args_.hash["MESSAGE_TYPE"] == P2P_4D_MESSAGE.PM_DELETE_NETWORK)
                                 {
                                     ((MainForm)Owner).AddSystemTrayNotification("DELETE_NETWORK_MESSAGE", GetDeleteNetworkMessage(args_.hash));
@@ -498,12 +496,14 @@ namespace LeafClient.ui.controls
                                 {
                                     ((MainForm)Owner).AddSystemTrayNotification("DELETE_MEMBER_MESSAGE_FOR_LOGGEDUSER", GetDeleteNetworkMessage(args_.hash));
                                 }
+
+                                RemoveNetworkFromExpBar((string)args_.hash["NetID"]);
                             }
 
                             if (args_ is ContactEventArgs)
                             {
-                                RemoveMemberFromExpBar((string)args_.hash["UserID"], (string)args_.hash["NetID"]);
                                 ((MainForm)Owner).AddSystemTrayNotification("DELETE_MEMBER_MESSAGE", GetDeleteMemberMessage(args_.hash));
+                                RemoveMemberFromExpBar((string)args_.hash["UserID"], (string)args_.hash["NetID"]);
                             }
 
                             break;

@@ -21,6 +21,13 @@ namespace LeafClient.ui.controls
         public NetworkViewer(MainPanel owner)
         {
             this.owner = owner;
+            // The network's menu: its properties (members; the owner invites from there).
+            ContextMenu = new ContextMenu(new MenuItem[] { new MenuItem("P&roperties...", new EventHandler(miProperties_Click)) });
+        }
+
+        private void miProperties_Click(object sender, EventArgs e)
+        {
+            owner.NetworkPropertiesDlg(this);
         }
 
         public string NetID { get; set; }
@@ -30,9 +37,24 @@ namespace LeafClient.ui.controls
         public bool P2PConnected { get; set; }
         public bool IsRanAutoConn { get; set; }
 
+        /// <summary>
+        /// Each share type, with its permissions given when one of the user's shares of the type in
+        /// this network is allowed for a member.
+        /// </summary>
         public List<ShareType> ShareTypes
         {
-            get { return shareTypes; }
+            get
+            {
+                shareTypes.Clear();
+                for (int type = TypeOfShare.File; type <= TypeOfShare.ShareCount(); type++)
+                {
+                    ShareType shareType = new ShareType(type);
+                    foreach (IShareBase share in LeafShareContainer.SCManager.GetLocalShare(NetID, type))
+                        shareType.IsPermissions |= share.Contacts.Count > 0;
+                    shareTypes.Add(shareType);
+                }
+                return shareTypes;
+            }
         }
 
         /// <summary>
@@ -157,6 +179,24 @@ namespace LeafClient.ui.controls
         public void EnableToolBar(bool enable)
         {
             Enabled = enable;
+        }
+
+        /// <summary>
+        /// A double click on a connected member opens the chat with the member: the messenger
+        /// plug-in's window, its messages sent through Sender (as MainPanel opens it for a message
+        /// received).
+        /// </summary>
+        protected override void OnNodeMouseDoubleClick(TreeNodeMouseClickEventArgs e)
+        {
+            base.OnNodeMouseDoubleClick(e);
+            MemberNode member = e.Node as MemberNode;
+            RallaLix.Model.plugin.IM.IIMManager im = (RallaLix.Model.plugin.IM.IIMManager)utils.plugins.PluginManager.Instance.GetPlugin(ObdaRa.Utils.PLUGINID.IM);
+            if (member == null || !member.IsConnected || im == null)
+                return;
+            Utils.Utils.UserSettings me = Utils.Utils.LeafConfiguration.Instance.UserSettings;
+            im.Chat.Sender = LeafClient.ui.helpers.Sender.GetInstance();
+            im.Owner = new MemberNode(me.Name, me.FirstName, me.LastName, me.Email, (int)UserState.isConnected);
+            im.IMWindow.Show(new RallaLix.Model.plugin.IM.MsgContent(member, NetID, string.Empty), false);
         }
     }
 }

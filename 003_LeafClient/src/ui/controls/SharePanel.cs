@@ -511,24 +511,24 @@ namespace LeafClient.ui.controls
 
             foreach (INetwork network in Owner.Networks)
             {
-                if (network.NetID == netID)
+                if (network.NetID.Equals(netID))
                 {
                     foreach (ShareType share in network.ShareTypes)
                     {
 
-                        if (share.TypeOfShare.Equals(TypeOfShare.FILEMGMT))
+                        if (share.TypeOfShare == TypeOfShare.FILEMGMT)
                         {
                             this.chbFiles.Checked = share.IsPermissions;
                         }
-                        if (share.TypeOfShare.Equals(TypeOfShare.GAMING))
+                        if (share.TypeOfShare == TypeOfShare.GAMING)
                         {
                             this.chGame.Checked = share.IsPermissions;
                         }
-                        if (share.TypeOfShare.Equals(TypeOfShare.VPN))
+                        if (share.TypeOfShare == TypeOfShare.VPN)
                         {
                             this.chWMedia.Checked = share.IsPermissions;
                         }
-                        if (share.TypeOfShare.Equals(TypeOfShare.VNC))
+                        if (share.TypeOfShare == TypeOfShare.VNC)
                         {
                             this.chVNC.Checked = share.IsPermissions;
                         }
@@ -547,9 +547,10 @@ namespace LeafClient.ui.controls
             }
             if (list.Count > 0)
             {
-                this.cmbNetwork.DataSource = list;
+                // The members first: the selection the data source makes then has its value.
                 this.cmbNetwork.DisplayMember = "Name";
                 this.cmbNetwork.ValueMember = "Value";
+                this.cmbNetwork.DataSource = list;
             }
             // With no networks the binding is removed so the combo shows nothing.
             if (list.Count == 0)

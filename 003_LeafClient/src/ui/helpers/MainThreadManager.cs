@@ -19,7 +19,7 @@ namespace LeafClient.ui.helpers
     /// signing out, the notifications for the datastore, the named P2P connections, and the
     /// engine's and the share manager's callbacks turned into the events the main window handles.
     /// </summary>
-    public class MainThreadManager
+    public partial class MainThreadManager
     {
         private MainForm owner;
         private MainThreadStates states;
@@ -88,6 +88,8 @@ namespace LeafClient.ui.helpers
                         break;
                     case StmTask.Application:
                         LeafConfiguration.Instance.ToConsole(Settings.Default.LOGGEDIN_SUCCESSFUL, userId);
+                        StartPeers(userId);
+                        StartDatastore(userId);
                         return true;
                     default:
                         LogOut();
@@ -135,7 +137,7 @@ namespace LeafClient.ui.helpers
             Contact me;
             try
             {
-                me = service.login(userId, password);
+                me = service.login(userId, password, LeafClientApp.P2PManager.P2PClient.GetIp());
             }
             catch (WebException ex)
             {
@@ -175,6 +177,8 @@ namespace LeafClient.ui.helpers
         /// </summary>
         public void LogOut()
         {
+            StopDatastore();
+            StopPeers();
             P2PManager p2p = LeafClientApp.P2PManager;
             if (p2p.P2PState == P2PState.Started)
             {
@@ -192,20 +196,23 @@ namespace LeafClient.ui.helpers
         #region Datastore notifications and named connections
 
         /// <summary>
-        /// Queues a notification for the datastore.
+        /// Queues a notification for the datastore; it is sent at once (on the datastore exchange's
+        /// thread) while the user is signed in.
         /// </summary>
         public void AddMessage(Notification message)
         {
             lock (messages)
                 messages.Enqueue(message);
+            WakeDatastore();
         }
 
         /// <summary>
-        /// Accepts the connection a member opened to this user.
+        /// Accepts the connection a member opened to this user (then as ReallyConnected).
         /// </summary>
         public void OpenNamedConn(string userId, string netId, string nconn, string fullName)
         {
-            LeafClientApp.P2PManager.P2PClient.OpenNamedConn(userId, nconn, new P2PConnPgrsHandler());
+            progressError = null;
+            ReallyConnected(userId, netId, LeafClientApp.P2PManager.P2PClient.OpenNamedConn(userId, nconn, Progress));
         }
 
         public void RejectNamedConn(string userId, string netId, string nconn, string fullName)
@@ -213,9 +220,13 @@ namespace LeafClient.ui.helpers
             LeafClientApp.P2PManager.P2PClient.RejectNamedConn(userId, nconn, string.Empty);
         }
 
+        /// <summary>
+        /// The member closed its connection to this user (then as ReallyClosed).
+        /// </summary>
         public void CloseNamedConn(string userId, string netId, string nconn, string fullName)
         {
             LeafClientApp.P2PManager.P2PClient.CloseConn(userId);
+            ReallyClosed(userId);
         }
 
         #endregion
@@ -224,7 +235,8 @@ namespace LeafClient.ui.helpers
 
         /// <summary>
         /// The share manager's callback (ShareManager, through SCManager.Initialize): a chat
-        /// message {userId, message} becomes the RecMessage event {userId, Message}.
+        /// message {userId, message} becomes the RecMessage event {userId, Message}; the others as
+        /// OnShareManagerEvent.
         /// </summary>
         public void ShareManagerCallback(Hashtable data)
         {
@@ -235,6 +247,8 @@ namespace LeafClient.ui.helpers
                 args.hash["Message"] = data["message"];
                 owner.Update(args);
             }
+            else
+                OnShareManagerEvent(data);
         }
 
         private void OnNewConnection(string peerName, string conn, int enctype, string appData)
