@@ -1,3 +1,4 @@
+// Stand-in for the Windows named mutex (see the class comment below).
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
