@@ -144,7 +144,7 @@ public class PeerTests
     }
 
     [Fact]
-    public void FolderSharedWithAMemberInTheEditorTicksTheFilesBox()
+    public void FolderSharedWithAMemberInTheEditorTicksTheFilesBoxAndIsKept()
     {
         string dir = ShareTests.NewTempDir();
         try
@@ -182,6 +182,12 @@ public class PeerTests
                 Pump(() => ticked("chbFiles"), 5);
                 Assert.True(ticked("chbFiles"));
                 Assert.False(ticked("chGame"));
+
+                // Named after the folder's last part, the share is read back as at the next sign-in.
+                Assert.Equal(Path.GetFileName(dir), share.Alias);
+                Hashtable data = new Hashtable { { "LocalSettings", Utils.Utils.LeafConfiguration.Instance.GetUserDir(alice.UserId) },
+                    { "ApplicationData", Utils.Utils.LeafConfiguration.Instance.ApplicationData }, { "Username", alice.UserId } };
+                Assert.Equal(dir, Assert.Single(new MivoRia.p2p.Share.ShareManager(data, null).GetShares("net1", TypeOfShare.File).Cast<IShareBase>()).Path);
             }
         }
         finally

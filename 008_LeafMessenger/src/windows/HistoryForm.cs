@@ -395,8 +395,9 @@ namespace LeafMessenger.windows
 
 			if (((MenuItemExt) sender).Tag == "miSFExit")
 			{
-				// This hides the form instead of closing it, so the instance and its handlers stay
-				// alive for the next ShowDialog.
+				// The result ends ShowDialog; the form is only hidden, so the instance and its
+				// handlers stay alive for the next ShowDialog.
+				DialogResult = DialogResult.Cancel;
 				Hide();
 			}
 

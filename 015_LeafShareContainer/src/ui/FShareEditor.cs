@@ -292,7 +292,7 @@ namespace LeafShareContainer.ui {
         }
 
         private void EditingForm_Closed(object sender, EventArgs e) {
-            this.Dispose(true);
+            this.Dispose();
         }
 
         private void EditingForm_Load(object sender, EventArgs e) {
@@ -551,9 +551,9 @@ namespace LeafShareContainer.ui {
         }
 
         /// <summary>
-        /// Returns the last path segment. For example, "C:\Data\Docs" gives "Docs". A drive root
-        /// such as "C:\" has length 3 and becomes "C". A path with no backslash past its first
-        /// character is returned whole.
+        /// Returns the last path segment. For example, "C:\Data\Docs" or "/data/Docs" gives "Docs". A
+        /// drive root such as "C:\" has length 3 and becomes "C". A path with no separator
+        /// past its first character is returned whole.
         /// </summary>
         private string GetNameFolder(string path) {
             int indx = -1;
@@ -562,9 +562,9 @@ namespace LeafShareContainer.ui {
                 path = path.Replace(":\\", "");
             }
 
-            // The scan stops at index 1, so a backslash at index 0 is never found.
+            // The scan stops at index 1, so a separator at index 0 is never found.
             for (int i = path.Length - 1; i > 0; i--) {
-                indx = path.IndexOf("\\", i, 1);
+                indx = path.IndexOfAny(new char[] { '\\', '/' }, i, 1);
                 if (indx != -1) {
                     break;
                 }

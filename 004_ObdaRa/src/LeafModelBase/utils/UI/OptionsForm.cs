@@ -102,9 +102,10 @@ namespace LeafModelBase.utils.UI
 		
         protected override void OnKeyPress(KeyPressEventArgs e)
         {
-            // Character 27 is Escape. This hides the form without setting DialogResult.
+            // Character 27 is Escape: the form is left as Cancel does.
             if (e.KeyChar == 27)
             {
+                DialogResult = DialogResult.Cancel;
                 Hide();
             }
         }

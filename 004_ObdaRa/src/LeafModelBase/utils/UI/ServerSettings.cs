@@ -60,7 +60,10 @@ namespace LeafModelBase.utils.UI
 		protected override void OnKeyPress(KeyPressEventArgs e)
 		{
 			if (e.KeyChar == (char) Keys.Escape)
+			{
+				this.DialogResult = DialogResult.Cancel;
 				this.Hide();
+			}
 		}
 
 		protected override void Dispose(bool disposing)
@@ -465,6 +468,7 @@ namespace LeafModelBase.utils.UI
 			if (!ValidateInput())
 				return;
 			SaveSettings();
+			this.DialogResult = DialogResult.OK;
 			this.Hide();
 		}
 

@@ -411,7 +411,10 @@ namespace ObdaRa.utils.UI
             else
             {
                 if (!VrfyCancelButtonClick())
+                {
+                    this.DialogResult = dResult.DialogResult;
                     this.Hide();
+                }
             }
         }
 
@@ -466,7 +469,10 @@ namespace ObdaRa.utils.UI
                     dResult.DialogResult = DialogResult.Yes;
 
                 if (!VrfyCancelButtonClick())
+                {
+                    this.DialogResult = dResult.DialogResult;
                     this.Hide();
+                }
             }
         }
 
