@@ -222,6 +222,55 @@ public class ClientTests
         }
     }
 
+    /// <summary>
+    /// A sign-in through the remote-control object (LeafService, as 006 and lnscrunner call it)
+    /// while the login window is open: a refused one leaves the login window as it was; one that
+    /// succeeds closes it and shows the main window, signed in.
+    /// </summary>
+    [Fact]
+    public void RemoteSignInAtTheLoginWindow()
+    {
+        using (new Client())
+        {
+            string user = NewUserId();
+            Assert.True(new CalmeTroervice().signup(new Contact { username = user, fname = "Cy", lname = "Ng", email = "cy@example.org" }, "secret1"));
+            LeafClientApp.StartAppType = StartAppType.NoAutomaticLogin;
+            MainForm form = new MainForm();
+            bool closed = false;
+            form.Closed += delegate { closed = true; };
+            System.Threading.Tasks.Task<bool> wrong = null, right = null;
+            try
+            {
+                Assert.True(form.IsInitialized((SplashManager)typeof(LeafClientApp).GetField("splashmgr", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)));
+                using (Drive(
+                    On<LoginForm>(f => wrong = System.Threading.Tasks.Task.Run(() => new LeafClient.Services.LeafService.LeafService().LogIn(user, "wrong1"))),
+                    On<MessageForm>(f => ((IButtonControl)f.AcceptButton).PerformClick()),
+                    On<LoginForm>(f => right = System.Threading.Tasks.Task.Run(() => new LeafClient.Services.LeafService.LeafService().LogIn(user, "secret1")))))
+                {
+                    form.Show();
+                    Pump(() => right != null && right.IsCompleted && form.Visible);
+                }
+                Assert.False(wrong.Result);
+                Assert.True(right.Result);
+                Assert.False(closed);
+                Assert.Equal(DISPLAY_MODE.Application, form.DISPLAY_MODE);
+                Assert.True(form.Visible);
+                Assert.DoesNotContain(Application.OpenForms.OfType<LoginForm>(), f => f.Visible);
+            }
+            finally
+            {
+                LeafClientApp.StartAppType = StartAppType.SilentMode;
+                form.Update(new UIEventArgs(EventType.TriggerLogOut));
+                LeafClientApp.StartAppType = StartAppType.Normal;
+                form.Dispose();
+            }
+        }
+    }
+
+    /// <summary>
+    /// Signed in through the service: members added one after another give a tray notification
+    /// each; the log-out returns to the logon with the notification list empty.
+    /// </summary>
     [Fact]
     public void LogOutReturnsToTheLogon()
     {
@@ -243,7 +292,25 @@ public class ClientTests
                 Pump(() => !LeafClientApp.Locker.LoginLocker.IsLocked);
                 Assert.Equal(DISPLAY_MODE.Application, form.DISPLAY_MODE);
 
+                NetworkEventArgs network = new NetworkEventArgs((int)LocalP2PMessages.AddNetOrMember);
+                network.hash["NetID"] = "net1";
+                network.hash["NetName"] = "Home";
+                network.hash["NetOwner"] = user;
+                network.hash["AutoConnect"] = false;
+                form.Update(network);
+                foreach (string member in new[] { "bob", "cat" })
+                {
+                    ContactEventArgs added = new ContactEventArgs((int)LocalP2PMessages.AddNetOrMember);
+                    added.hash["User"] = new MemberNode(member, "M", member, member + "@example.org", 1, 0);
+                    added.hash["NetID"] = "net1";
+                    added.hash["MESSAGE_TYPE"] = P2P_4A_MESSAGE.SESSION_ADD_MEMBER;
+                    form.Update(added);
+                }
+                Leaf.Controls.NotifyFrame.NotifyFrameControl notifications = Application.OpenForms.OfType<ToastForm>().Single().Controls.OfType<Leaf.Controls.NotifyFrame.NotifyFrameControl>().Single();
+                Assert.Equal(2, notifications.ItemsCount);
+
                 form.Update(new UIEventArgs(EventType.TriggerLogOut));
+                Assert.Equal(0, notifications.ItemsCount);
                 Assert.Equal(DISPLAY_MODE.LOGON_WINDOW, form.DISPLAY_MODE);
                 Assert.Equal(P2PState.None, LeafClientApp.P2PManager.P2PState);
                 Assert.Null(LeafClientApp.CalmeTroervice);

@@ -39,6 +39,8 @@ namespace LeafClient.ui
         private SystemTrayNotificationManager trayNotifications;
         private DISPLAY_MODE displayMode = DISPLAY_MODE.LOGON_WINDOW;
         private bool isLoaded = false;
+        private bool logInShown = false;
+        private int notificationCount = 0;
 
         private delegate void UpdateDelegate(UIEventArgs args);
         private delegate void LoggedInDelegate(bool signedIn, bool interactive);
@@ -105,6 +107,9 @@ namespace LeafClient.ui
         protected override void OnShown(EventArgs e)
         {
             base.OnShown(e);
+            // Mono raises Shown again on every Show(); the sign-in starts on the first only.
+            if (isLoaded)
+                return;
             isLoaded = true;
             StartLogIn();
         }
@@ -162,14 +167,18 @@ namespace LeafClient.ui
         }
 
         /// <summary>
-        /// The login window; giving it up ends the program.
+        /// The login window; giving it up ends the program, unless a sign-in from elsewhere (the
+        /// remote-control service) closed it.
         /// </summary>
         private void ShowLogIn()
         {
             Hide();
-            if (loginManager.ShowLogIn(this) == DialogResult.OK)
+            logInShown = true;
+            DialogResult result = loginManager.ShowLogIn(this);
+            logInShown = false;
+            if (result == DialogResult.OK)
                 LogIn(loginManager.UserId, loginManager.Password, true);
-            else
+            else if (displayMode != DISPLAY_MODE.Application)
                 Close();
         }
 
@@ -205,6 +214,8 @@ namespace LeafClient.ui
                     loginManager.SaveSettings();
                 Text = string.Format("{0} - {1}", Settings.Default.DEFAULT_CAPTION, LeafConfiguration.Instance.UserSettings.Name);
                 SetDisplayMode(DISPLAY_MODE.Application);
+                if (logInShown)
+                    loginManager.CloseLogIn();
                 if (!IsSilent)
                 {
                     Show();
@@ -217,7 +228,9 @@ namespace LeafClient.ui
             {
                 new SafetyWindowShower<MessageForm>().Show(this, TypeIcon.Error, Settings.Default.LOGINERROR_CAPTION,
                     mainThreadManager.ErrorText);
-                ShowLogIn();
+                // A refused sign-in from elsewhere leaves an open login window as it was.
+                if (!logInShown)
+                    ShowLogIn();
             }
         }
 
@@ -231,6 +244,7 @@ namespace LeafClient.ui
             mainPanel.MPUpdate(new UIEventArgs((int)LocalP2PMessages.ClearNetworkList));
             SetDisplayMode(DISPLAY_MODE.StartUp);
             mainThreadManager.LogOut();
+            trayNotifications.ClearNotifications();
             Text = Settings.Default.DEFAULT_CAPTION;
             SetDisplayMode(DISPLAY_MODE.LOGON_WINDOW);
             LeafClientApp.Locker.LogOutLocker.IsLocked = false;
@@ -356,12 +370,13 @@ namespace LeafClient.ui
         }
 
         /// <summary>
-        /// Shows text in the tray notification window under the key, when notifications are on.
+        /// Shows text in the tray notification window, when notifications are on. The key names
+        /// the kind; each notification is an item of its own (the list refuses a marker it holds).
         /// </summary>
         public void AddSystemTrayNotification(string key, string text)
         {
             if (LeafClientApp.Options.EnableNotificatioin)
-                trayNotifications.AddNotification(key, text);
+                trayNotifications.AddNotification(string.Format("{0}#{1}", key, ++notificationCount), text);
         }
         #endregion
     }

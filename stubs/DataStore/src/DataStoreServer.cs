@@ -388,7 +388,8 @@ namespace LeafDataStore
 
         /// <summary>
         /// The invited user joins: the owner gets the status change, the other members the new
-        /// member.
+        /// member, and the new member every other joined member (its invitation listed only those
+        /// joined when it was sent).
         /// </summary>
         public bool acceptNetwork(long network, string username)
         {
@@ -404,6 +405,7 @@ namespace LeafDataStore
                 {
                     if (other.Username == username)
                         continue;
+                    Notify(username, Added(net, other, username));
                     if (other.Username == net.Owner)
                         Notify(other.Username, new UpdateMemberContactNotification { network = net.Id, username = username, member = username, contact = ContactOf(member) });
                     else

@@ -355,7 +355,10 @@ namespace LeafClient.Services.LeafService
 
                     // Waits for the p2p connects started in the loop above before checking the
                     // address again. Without this wait the final check would run before any
-                    // connection could finish, and it would report false.
+                    // connection could finish, and it would report false. The locker is taken
+                    // here, ahead of the connection driver's next pass, which releases it once
+                    // no member has a task left.
+                    LeafClientApp.Locker.P2PLocker.IsLocked = true;
                     LeafClientApp.Locker.P2PLocker.Check();
 
                     // An empty address from sharename always gives false, even after connecting.

@@ -21,13 +21,24 @@ namespace LeafClient.ui.controls
         public NetworkViewer(MainPanel owner)
         {
             this.owner = owner;
-            // The network's menu: its properties (members; the owner invites from there).
-            ContextMenu = new ContextMenu(new MenuItem[] { new MenuItem("P&roperties...", new EventHandler(miProperties_Click)) });
+            // The network's menu: its properties (members; the owner invites from there) and
+            // whether it connects by itself at sign-in.
+            MenuItem miAutoConnect = new MenuItem("&Connect automatically", new EventHandler(miAutoConnect_Click));
+            ContextMenu = new ContextMenu(new MenuItem[] { new MenuItem("P&roperties...", new EventHandler(miProperties_Click)), miAutoConnect });
+            ContextMenu.Popup += delegate { miAutoConnect.Checked = AutoConnect; };
         }
 
         private void miProperties_Click(object sender, EventArgs e)
         {
             owner.NetworkPropertiesDlg(this);
+        }
+
+        private void miAutoConnect_Click(object sender, EventArgs e)
+        {
+            NetworkEventArgs args = new NetworkEventArgs((int)LeafModel.p2p.LocalP2PMessages.ChangeAutoConn);
+            args.hash["NetID"] = NetID;
+            args.hash["Autocon"] = !AutoConnect;
+            owner.MPUpdate(args);
         }
 
         public string NetID { get; set; }
@@ -108,16 +119,17 @@ namespace LeafClient.ui.controls
         }
 
         /// <summary>
-        /// INITIALIZED: the member is connected at ip; any other status shows it disconnected.
+        /// INITIALIZED: the member is connected at ip (its tunnel address, known only while the
+        /// connection is open); any other status shows it disconnected, with no address.
         /// </summary>
         public void ChangeConnectionStatus(string userId, P2PCONN_STATUS connStatus, string ip)
         {
             MemberNode member = Member(userId);
             if (member == null)
                 return;
+            member.IP = ip;
             if (connStatus == P2PCONN_STATUS.INITIALIZED)
             {
-                member.IP = ip;
                 member.EnableNode();
             }
             else

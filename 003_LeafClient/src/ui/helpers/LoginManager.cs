@@ -100,6 +100,14 @@ namespace LeafClient.ui.helpers
         }
 
         /// <summary>
+        /// Closes the login window (as Cancel) for a sign-in that did not come from it.
+        /// </summary>
+        public void CloseLogIn()
+        {
+            logindlg.DialogResult = DialogResult.Cancel;
+        }
+
+        /// <summary>
         /// Displays Options
         /// </summary>
         /// <param name="owner">Owning Form</param>

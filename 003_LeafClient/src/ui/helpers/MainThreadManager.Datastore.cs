@@ -183,7 +183,6 @@ namespace LeafClient.ui.helpers
         private static MemberNode Member(Contact contact)
         {
             MemberNode node = new MemberNode(contact, contact.networkStatus ?? 0);
-            node.IP = contact.ip ?? string.Empty;
             // The engine reaches the member at the address its client last signed in from.
             if (!string.IsNullOrEmpty(contact.ip))
                 p2pclient.P2PClientManager.SetParam("peer_ip_" + contact.username, contact.ip);

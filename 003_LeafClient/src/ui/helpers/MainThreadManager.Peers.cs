@@ -276,8 +276,7 @@ namespace LeafClient.ui.helpers
                 {
                     stopped = true;
                     timer.Dispose();
-                    if (busy)
-                        LeafClientApp.Locker.P2PLocker.IsLocked = false;
+                    LeafClientApp.Locker.P2PLocker.IsLocked = false;
                     busy = false;
                 }
             }
@@ -447,16 +446,20 @@ namespace LeafClient.ui.helpers
             }
 
             /// <summary>
-            /// The panel is told on the window's thread, without waiting for it.
+            /// The P2P locker is held while members have tasks; a caller that has just given tasks
+            /// may lock it ahead of this pass (LeafService.P2PConnect). The panel is told of a
+            /// change on the window's thread, without waiting for it.
             /// </summary>
             private void SetBusy(bool tasks)
             {
                 lock (busySync)
                 {
-                    if (tasks == busy || stopped)
+                    if (stopped)
+                        return;
+                    LeafClientApp.Locker.P2PLocker.IsLocked = tasks;
+                    if (tasks == busy)
                         return;
                     busy = tasks;
-                    LeafClientApp.Locker.P2PLocker.IsLocked = tasks;
                 }
                 IData data = manager.owner.Data;
                 manager.owner.BeginInvoke(tasks ? new MethodInvoker(data.EnableProgress) : new MethodInvoker(data.DisableProgress));
