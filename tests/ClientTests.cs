@@ -74,6 +74,28 @@ public class ClientTests
         }
     }
 
+    /// <summary>
+    /// The datastore's events, handed to the window as the program does: the owner's network net1
+    /// "Home" (not connecting by itself), then each member added to it.
+    /// </summary>
+    internal static void AddNetwork(MainForm form, string owner, params string[] members)
+    {
+        NetworkEventArgs network = new NetworkEventArgs((int)LocalP2PMessages.AddNetOrMember);
+        network.hash["NetID"] = "net1";
+        network.hash["NetName"] = "Home";
+        network.hash["NetOwner"] = owner;
+        network.hash["AutoConnect"] = false;
+        form.Update(network);
+        foreach (string member in members)
+        {
+            ContactEventArgs added = new ContactEventArgs((int)LocalP2PMessages.AddNetOrMember);
+            added.hash["User"] = new MemberNode(member, member, member, member + "@example.org", 1, 0);
+            added.hash["NetID"] = "net1";
+            added.hash["MESSAGE_TYPE"] = P2P_4A_MESSAGE.SESSION_ADD_MEMBER;
+            form.Update(added);
+        }
+    }
+
     static string NewUserId()
     {
         return "u" + Guid.NewGuid().ToString("N").Substring(0, 10);
@@ -292,20 +314,7 @@ public class ClientTests
                 Pump(() => !LeafClientApp.Locker.LoginLocker.IsLocked);
                 Assert.Equal(DISPLAY_MODE.Application, form.DISPLAY_MODE);
 
-                NetworkEventArgs network = new NetworkEventArgs((int)LocalP2PMessages.AddNetOrMember);
-                network.hash["NetID"] = "net1";
-                network.hash["NetName"] = "Home";
-                network.hash["NetOwner"] = user;
-                network.hash["AutoConnect"] = false;
-                form.Update(network);
-                foreach (string member in new[] { "bob", "cat" })
-                {
-                    ContactEventArgs added = new ContactEventArgs((int)LocalP2PMessages.AddNetOrMember);
-                    added.hash["User"] = new MemberNode(member, "M", member, member + "@example.org", 1, 0);
-                    added.hash["NetID"] = "net1";
-                    added.hash["MESSAGE_TYPE"] = P2P_4A_MESSAGE.SESSION_ADD_MEMBER;
-                    form.Update(added);
-                }
+                AddNetwork(form, user, "bob", "cat");
                 Leaf.Controls.NotifyFrame.NotifyFrameControl notifications = Application.OpenForms.OfType<ToastForm>().Single().Controls.OfType<Leaf.Controls.NotifyFrame.NotifyFrameControl>().Single();
                 Assert.Equal(2, notifications.ItemsCount);
 

@@ -56,16 +56,7 @@ public class PeerTests
             Pump(() => !LeafClientApp.Locker.LoginLocker.IsLocked);
             Assert.Equal(DISPLAY_MODE.Application, Form.DISPLAY_MODE);
 
-            NetworkEventArgs network = new NetworkEventArgs((int)LocalP2PMessages.AddNetOrMember);
-            network.hash["NetID"] = "net1";
-            network.hash["NetName"] = "Home";
-            network.hash["NetOwner"] = userId;
-            network.hash["AutoConnect"] = false;
-            Form.Update(network);
-            ContactEventArgs member = new ContactEventArgs((int)LocalP2PMessages.AddNetOrMember);
-            member.hash["User"] = new MemberNode("bob", "Bob", "Ob", "bob@example.org", 1, 0);
-            member.hash["NetID"] = "net1";
-            Form.Update(member);
+            AddNetwork(Form, userId, "bob");
         }
 
         public MainPanel Panel
