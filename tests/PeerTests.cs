@@ -40,7 +40,7 @@ public class PeerTests
             return "a" + Guid.NewGuid().ToString("N").Substring(0, 10);
         }
 
-        public SignedIn(string userId)
+        public SignedIn(string userId, string networkOwner = null)
         {
             UserId = userId;
             Assert.True(new CalmeTroervice().signup(new Contact { username = userId, fname = "Al", lname = "Ice", email = "al@example.org" }, "secret1"));
@@ -56,7 +56,7 @@ public class PeerTests
             Pump(() => !LeafClientApp.Locker.LoginLocker.IsLocked);
             Assert.Equal(DISPLAY_MODE.Application, Form.DISPLAY_MODE);
 
-            AddNetwork(Form, userId, "bob");
+            AddNetwork(Form, networkOwner ?? userId, "bob");
         }
 
         public MainPanel Panel
@@ -83,8 +83,11 @@ public class PeerTests
         }
     }
 
-    [Fact]
-    public void ConnectShowsTheMemberConnectedWithItsSharesAndDisconnectTellsIt()
+    /// <summary>
+    /// bob, a share manager serving on 127.0.0.1:6887 in an AppDomain of its own, with his shares
+    /// (given the new user's id) and net1 holding that user; then the test, with the user's id.
+    /// </summary>
+    static void WithBob(Action<ShareTests.Peer, string> shares, Action<ShareTests.Peer, string> test)
     {
         string dir = ShareTests.NewTempDir();
         AppDomain bobDomain;
@@ -94,10 +97,28 @@ public class PeerTests
             // bob serves on 6887 (alice's own server then finds the port taken).
             string aliceId = SignedIn.NewUserId();
             bob.Start(Path.Combine(dir, "b"), "bob");
-            bob.AddShare("net1", "docs", aliceId);
-            bob.AddShare("net1", "private", null);
+            shares(bob, aliceId);
             bob.AddNetwork("net1", aliceId);
             Assert.Equal(1, bob.StartServer());
+            test(bob, aliceId);
+        }
+        finally
+        {
+            bob.StopServer(false);
+            AppDomain.Unload(bobDomain);
+            Directory.Delete(dir, true);
+        }
+    }
+
+    [Fact]
+    public void ConnectShowsTheMemberConnectedWithItsSharesAndDisconnectTellsIt()
+    {
+        WithBob((bob, aliceId) =>
+        {
+            bob.AddShare("net1", "docs", aliceId);
+            bob.AddShare("net1", "private", null);
+        }, (bob, aliceId) =>
+        {
             using (SignedIn alice = new SignedIn(aliceId))
             {
                 // The network's Connect: the engine's connection to bob, then the share
@@ -125,13 +146,40 @@ public class PeerTests
                 Assert.False(alice.Bob.IsConnected);
                 Assert.False(ReallyP2PConnMap.GetConn("bob").IsReallyP2PConn);
             }
-        }
-        finally
+        });
+    }
+
+    /// <summary>
+    /// bob's game server (his network's Xbox share, allowed for alice): its node under bob is
+    /// enabled once his shares arrive; choosing it joins the server (the rules for bob, bob told,
+    /// the caption turned by his answer), and choosing it again leaves it.
+    /// </summary>
+    [Fact]
+    public void GameServerNodeJoinsAndLeavesTheMembersGameServer()
+    {
+        WithBob((bob, aliceId) => bob.AddShare("net1", "game", aliceId, true), (bob, aliceId) =>
         {
-            bob.StopServer(false);
-            AppDomain.Unload(bobDomain);
-            Directory.Delete(dir, true);
-        }
+            using (SignedIn alice = new SignedIn(aliceId, "bob"))
+            {
+                alice.Panel.p2pConnect(alice.Network, true, false);
+                Pump(() => alice.Bob.XBoxNode.EnabledNode);
+                Assert.True(alice.Bob.XBoxNode.EnabledNode);
+                Assert.False(alice.Bob.FileShareNode.EnabledNode);
+
+                MethodInfo doubleClick = typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance);
+                Action choose = () => doubleClick.Invoke(alice.Network, new object[] { new TreeNodeMouseClickEventArgs(alice.Bob.XBoxNode, MouseButtons.Left, 2, 0, 0) });
+                choose();
+                Assert.Equal(aliceId, bob.WaitFor("ConnectedXboxClient")["userId"]);
+                Pump(() => alice.Bob.IsCheckedXBOXNode());
+                Assert.Equal(GAMETEXTSTATE.X_off, alice.Bob.XBoxNode.Text);
+                Assert.Equal(new[] { "bob" }, SCManager.GetUserList("net1").Cast<string>());
+
+                choose();
+                Assert.Equal(aliceId, bob.WaitFor("DisconnectedXboxClient")["userId"]);
+                Assert.Equal(GAMETEXTSTATE.X_on, alice.Bob.XBoxNode.Text);
+                Assert.Empty(SCManager.GetUserList("net1"));
+            }
+        });
     }
 
     [Fact]

@@ -170,9 +170,10 @@ public class ShareTests
             }
         }
 
-        public void AddShare(string netId, string name, string allowedUser)
+        public void AddShare(string netId, string name, string allowedUser, bool game = false)
         {
-            FileShare share = new FileShare("/srv/" + name, false) { NetId = netId, Alias = name };
+            Share share = game ? (Share)new XboxShare("/srv/" + name, false) { NetId = netId, Alias = name }
+                : new FileShare("/srv/" + name, false) { NetId = netId, Alias = name };
             manager.AddShare(share);
             if (allowedUser != null)
                 manager.AllowShare(share, allowedUser);

@@ -162,20 +162,61 @@ namespace LeafClient.ui.controls
         }
 
         /// <summary>
-        /// The member's file share node is enabled while the member shares something in this
-        /// network.
+        /// The member's file, game server and computer nodes are enabled while the member offers
+        /// this user a share of that type in this network.
         /// </summary>
         public void ChangeShareState(string userId)
         {
             MemberNode member = Member(userId);
-            if (member != null)
-                member.EnableShare(LeafShareContainer.SCManager.GetRemoteShares(userId, NetID).Count > 0, ObdaRa.Utils.DEFAULTID.File);
+            if (member == null)
+                return;
+            RallaLix.Model.Collection.ShareCollection shares = LeafShareContainer.SCManager.GetRemoteShares(userId, NetID);
+            member.EnableShare(Offers(shares, TypeOfShare.File), ObdaRa.Utils.DEFAULTID.File);
+            member.EnableShare(Offers(shares, TypeOfShare.Game), ObdaRa.Utils.DEFAULTID.XBox, GAMETEXTSTATE.X_on);
+            member.EnableShare(Offers(shares, TypeOfShare.VPN), ObdaRa.Utils.DEFAULTID.WMedia, VPNTEXTSTATE.X_on);
         }
 
-        public void ConnectedXbox(string userId) { SetXbox(userId, true); }
-        public void ClientConnectedXbox(string userId) { SetXbox(userId, true); }
+        private static bool Offers(RallaLix.Model.Collection.ShareCollection shares, int type)
+        {
+            foreach (IShareBase share in shares)
+                if (share.ShareType == type)
+                    return true;
+            return false;
+        }
+
+        /// <summary>
+        /// The game server (the network owner's) took this user: the rules for the other members
+        /// connected to it.
+        /// </summary>
+        public void ConnectedXbox(string userId)
+        {
+            SetXbox(userId, true);
+            new XboxManager(this).EnableXboxShareForMembers(true);
+        }
+
+        /// <summary>
+        /// A member connected to this user's game server: its rules, and the other members told.
+        /// </summary>
+        public void ClientConnectedXbox(string userId)
+        {
+            SetXbox(userId, true);
+            XboxManager xbox = new XboxManager(this);
+            foreach (IShareBase share in xbox.GetLocalShares())
+                LeafShareContainer.SCManager.SetXBoxRule(userId, NetID, true, true, share);
+            xbox.OnNotifyAllXboxMembers(userId, true);
+        }
+
+        /// <summary>
+        /// A member left this user's game server: its rules go, and the other members are told.
+        /// </summary>
+        public void ClientDisconnectedXbox(string userId)
+        {
+            SetXbox(userId, false);
+            LeafShareContainer.SCManager.SetXBoxRule(userId, NetID, false, true, null);
+            new XboxManager(this).Notifyp2pDosconnected(userId);
+        }
+
         public void ClientWasConnectedXbox(string userId) { SetXbox(userId, true); }
-        public void ClientDisconnectedXbox(string userId) { SetXbox(userId, false); }
         public void ClientWasDisconnectedXbox(string userId) { SetXbox(userId, false); }
 
         /// <summary>
@@ -196,11 +237,17 @@ namespace LeafClient.ui.controls
         /// <summary>
         /// A double click on a connected member opens the chat with the member: the messenger
         /// plug-in's window, its messages sent through Sender (as MainPanel opens it for a message
-        /// received).
+        /// received). One on an enabled share node of the member uses that share.
         /// </summary>
         protected override void OnNodeMouseDoubleClick(TreeNodeMouseClickEventArgs e)
         {
             base.OnNodeMouseDoubleClick(e);
+            ShareNode shareNode = e.Node as ShareNode;
+            if (shareNode != null && shareNode.EnabledNode && shareNode.Parent is MemberNode)
+            {
+                UseShare((MemberNode)shareNode.Parent, shareNode);
+                return;
+            }
             MemberNode member = e.Node as MemberNode;
             RallaLix.Model.plugin.IM.IIMManager im = (RallaLix.Model.plugin.IM.IIMManager)utils.plugins.PluginManager.Instance.GetPlugin(ObdaRa.Utils.PLUGINID.IM);
             if (member == null || !member.IsConnected || im == null)
@@ -209,6 +256,43 @@ namespace LeafClient.ui.controls
             im.Chat.Sender = LeafClient.ui.helpers.Sender.GetInstance();
             im.Owner = new MemberNode(me.Name, me.FirstName, me.LastName, me.Email, (int)UserState.isConnected);
             im.IMWindow.Show(new RallaLix.Model.plugin.IM.MsgContent(member, NetID, string.Empty), false);
+        }
+
+        /// <summary>
+        /// "View shared files" opens each of the member's folder shares as a share link is opened;
+        /// "Connect to game server" joins the member's game server (its rules, then XBOXCONNECT,
+        /// whose answer turns the caption) and leaves it again; "Connect to computer" turns the
+        /// route to the member's computer on and off.
+        /// </summary>
+        private void UseShare(MemberNode member, ShareNode shareNode)
+        {
+            if (shareNode.Id == ObdaRa.Utils.DEFAULTID.File)
+            {
+                foreach (IShareBase share in LeafShareContainer.SCManager.GetRemoteShares(member.UserID, NetID))
+                    if (share.ShareType == TypeOfShare.File)
+                        new LeafClient.Services.LeafService.LeafService().OpenURL(string.Format(@"\\{0}\{1}", member.IP, share.Alias));
+            }
+            else if (shareNode.Id == ObdaRa.Utils.DEFAULTID.XBox)
+            {
+                XboxManager xbox = new XboxManager(this);
+                if (!member.IsCheckedXBOXNode())
+                {
+                    xbox.EnableXboxShareForCreater(true);
+                    LeafShareContainer.SCManager.XboxConnect(member.IP, NetID);
+                }
+                else
+                {
+                    xbox.DisableXboxShareForMembers();
+                    LeafShareContainer.SCManager.XboxDisconnect(member.IP, NetID);
+                    SetXbox(member.UserID, false);
+                }
+            }
+            else if (shareNode.Id == ObdaRa.Utils.DEFAULTID.WMedia)
+            {
+                bool connect = !member.IsCheckedVPNNode();
+                LeafShareContainer.SCManager.SetVpnRule(member.UserID, NetID, connect, false);
+                shareNode.Text = connect ? VPNTEXTSTATE.X_off : VPNTEXTSTATE.X_on;
+            }
         }
     }
 }
