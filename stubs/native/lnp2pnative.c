@@ -2,9 +2,10 @@
  * Stand-in for the native P2P engine lnp2pnative.dll, which 002 p2pclient
  * (P2PClientManager.cs) calls through DllImport and which can't be had here.
  *
- * This is a plain stand-in: it builds no tunnels and talks to no server. It keeps the
- * state the calls ask for (parameters, listeners, connections, route rules) and runs the
- * callbacks the real engine would run, so that the project's code can go on:
+ * This is a plain stand-in: it builds no tunnels (nothing is encrypted or relayed) and talks
+ * to no server. It keeps the state the calls ask for (parameters, listeners, connections,
+ * route rules) and runs the callbacks the real engine would run, so that the project's code
+ * can go on:
  *  - own IP (get_ip_p2p_native): engine parameter "peer_host" if set, else the environment
  *    variable LEAF_P2P_IP, else "127.0.0.1" (a host name is resolved to IPv4 locally);
  *  - a peer's tunnel IP (get_ip_p2pconn_native): only while a connection to the peer is
@@ -17,9 +18,13 @@
  *    open_named_p2pconn or refuses with reject_named_p2pconn), closing or refusing one sends
  *    "CLOSE" (its engine drops the connection and calls close_connection). The open itself
  *    does not wait for the answer. Messages from the engine's own name are ignored;
- *  - each process has one engine, so a packet sent to the engine's own name (the name
- *    given to start) is handed to the incoming-packet callbacks of the active inbound
- *    route rules for that name; packets to any other peer are dropped.
+ *  - packets go the same way: one sent to a peer with an open connection (or, with no peer
+ *    named, to each peer of the active outbound route rules) goes to that peer's engine as
+ *    "PKT" (the packet's bytes as they are), and that engine hands it to the incoming-packet
+ *    callbacks of its active inbound route rules for the sender while it has a connection to
+ *    the sender open. A packet to the engine's own name (the name given to start) goes to its
+ *    own callbacks the same way; one to a peer with no open connection is dropped. Rules are
+ *    matched by direction and peer only, not by the packet's addresses or ports.
  * Strings passed back through the callback structs are UTF-16, as on Windows.
  * stubs/native.targets builds it into bin/liblnp2pnative.so, where Mono finds it.
  */
@@ -205,51 +210,80 @@ static char *peer_addr(const char *peer) {
     return strdup(ip && *ip ? ip : "127.0.0.1");
 }
 
-/* Sends "<kind>\t<own name>\t<nconn>" to the peer's engine; nothing when not listening. */
-static void signal_peer(const char *kind, const char *peer, const char *nconn) {
-    char msg[600], ip[INET_ADDRSTRLEN];
+/* The largest message: a UDP datagram's payload over IPv4. */
+#define MAX_MSG 65507
+
+static Conn *conn_find(const char *peer);
+
+/* Sends "<kind>\t<own name>\t<body>" to the peer's engine, the body as bytes (a packet goes
+ * as it is); nothing when not listening, or, with conn_only, when no connection to the peer
+ * is open. A message too long for one datagram is dropped. */
+static void send_msg(const char *kind, const char *peer, const void *body, size_t blen, int conn_only) {
+    char ip[INET_ADDRSTRLEN], *msg = NULL;
+    size_t len = 0;
     pthread_mutex_lock(&lock);
     int fd = sig_fd, port = peer_port();
-    char *host = own_name && peer ? peer_addr(peer) : NULL;
-    if (host) snprintf(msg, sizeof msg, "%s\t%s\t%s", kind, own_name, nconn ? nconn : "");
+    char *host = own_name && peer && (!conn_only || conn_find(peer)) ? peer_addr(peer) : NULL;
+    if (host) {
+        size_t head = strlen(kind) + strlen(own_name) + 2;
+        if (head + blen <= MAX_MSG && (msg = malloc(head + blen + 1)) != NULL) {
+            snprintf(msg, head + 1, "%s\t%s\t", kind, own_name);
+            if (blen) memcpy(msg + head, body, blen);
+            len = head + blen;
+        }
+    }
     pthread_mutex_unlock(&lock);
-    if (host && fd >= 0 && write_ip(host, ip) == 0) {
+    if (msg && fd >= 0 && write_ip(host, ip) == 0) {
         struct sockaddr_in to = {0};
         to.sin_family = AF_INET;
         to.sin_port = htons((uint16_t)port);
         inet_pton(AF_INET, ip, &to.sin_addr);
-        sendto(fd, msg, strlen(msg), 0, (struct sockaddr *)&to, sizeof to);
+        sendto(fd, msg, len, 0, (struct sockaddr *)&to, sizeof to);
     }
+    free(msg);
     free(host);
 }
 
+static void signal_peer(const char *kind, const char *peer, const char *nconn) {
+    if (!nconn) nconn = "";
+    send_msg(kind, peer, nconn, strlen(nconn), 0);
+}
+
 static Conn *conn_take(const char *peer, const char *nconn);
+static void deliver(const char *from, const uint8_t *data, int len);
 API int get_ip_p2p_native(char *out);
 static void report_closed(void (*cb)(const wchar16 *, const wchar16 *), Conn *c);
 
-/* OPEN from a peer: new_connection; CLOSE: the connection is dropped and close_connection. */
+/* OPEN from a peer: new_connection; CLOSE: the connection is dropped and close_connection;
+ * PKT (while a connection to the peer is open): the packet to the inbound rules for it. */
 static void *signal_loop(void *arg) {
     (void)arg;
-    char buf[600], addr[INET_ADDRSTRLEN];
+    char buf[MAX_MSG + 1], addr[INET_ADDRSTRLEN];
     while (sig_running) {
         struct sockaddr_in from;
         socklen_t len = sizeof from;
         ssize_t n = recvfrom(sig_fd, buf, sizeof buf - 1, 0, (struct sockaddr *)&from, &len);
         if (n <= 0) continue;
         buf[n] = 0;
-        char *save = NULL, *kind = strtok_r(buf, "\t", &save), *peer = strtok_r(NULL, "\t", &save);
-        char *nconn = strtok_r(NULL, "\t", &save);
-        if (!kind || !peer) continue;
-        if (!nconn) nconn = "";
+        /* kind and peer end at a tab; the rest (the connection's name, or a packet) is bytes */
+        char *kind = buf, *peer = memchr(buf, '\t', (size_t)n), *body = NULL;
+        if (!peer) continue;
+        *peer++ = 0;
+        if ((body = memchr(peer, '\t', (size_t)(buf + n - peer))) != NULL) *body++ = 0;
+        else body = buf + n;
+        int blen = (int)(buf + n - body);
+        char *nconn = body;
         inet_ntop(AF_INET, &from.sin_addr, addr, sizeof addr);
         pthread_mutex_lock(&lock);
         int ours = own_name && strcmp(peer, own_name) != 0;
         P2PListener l = listener;
         Conn *c = ours && strcmp(kind, "CLOSE") == 0 ? conn_take(peer, NULL) : NULL;
+        int pkt = ours && strcmp(kind, "PKT") == 0 && conn_find(peer);
         pthread_mutex_unlock(&lock);
         if (!ours) continue;
         param_set(&learned, peer, addr);
-        if (strcmp(kind, "OPEN") == 0 && l.new_connection) {
+        if (pkt) deliver(peer, (const uint8_t *)body, blen);
+        else if (strcmp(kind, "OPEN") == 0 && l.new_connection) {
             wchar16 *wp = to_w16(peer), *wc = to_w16(nconn), *wa = to_w16("");
             l.new_connection(wp, wc, 0, wa);
             free(wp); free(wc); free(wa);
@@ -503,19 +537,19 @@ API int del_route_rule_p2p_native(const char *src, int sport, const char *dst, i
 
 /* ---- packets ---- */
 #define MAX_PROCS 32
+#define MAX_PEERS 32
 
-/* A packet to this engine's own name arrives here: it goes once to each distinct
- * incoming-packet callback of the active inbound rules for that peer (or for any peer). */
-static void deliver(const char *peer, const uint8_t *data, int len) {
+/* A packet from peer (another engine, or this one's own name) arrives here: it goes once to
+ * each distinct incoming-packet callback of the active inbound rules for that peer (or for
+ * any peer). */
+static void deliver(const char *from, const uint8_t *data, int len) {
     PktProc procs[MAX_PROCS];
     int n = 0;
-    char *from = NULL;
-    if (!peer || !data || len <= 0) return;
+    if (!from || !data || len <= 0) return;
     pthread_mutex_lock(&lock);
-    if (own_name && rules_active && strcmp(peer, own_name) == 0) {
-        from = strdup(own_name);
+    if (own_name && rules_active) {
         for (Rule *r = rules; r && n < MAX_PROCS; r = r->next) {
-            if (r->dir != 1 || !r->in || (r->peer && strcmp(r->peer, peer) != 0)) continue;
+            if (r->dir != 1 || !r->in || (r->peer && strcmp(r->peer, from) != 0)) continue;
             int dup = 0;
             for (int i = 0; i < n; i++) dup |= procs[i] == r->in;
             if (!dup) procs[n++] = r->in;
@@ -528,24 +562,36 @@ static void deliver(const char *peer, const uint8_t *data, int len) {
         procs[i](copy, len, from);
     }
     free(copy);
-    free(from);
 }
 
-API void send_peer_p2ppkt_native(const char *peer, const uint8_t *data, int len) { deliver(peer, data, len); }
+/* To the engine's own name: its own inbound rules; to another peer: that peer's engine, while
+ * a connection to it is open. */
+API void send_peer_p2ppkt_native(const char *peer, const uint8_t *data, int len) {
+    if (!peer || !data || len <= 0) return;
+    pthread_mutex_lock(&lock);
+    int self = own_name && strcmp(peer, own_name) == 0;
+    pthread_mutex_unlock(&lock);
+    if (self) deliver(peer, data, len);
+    else send_msg("PKT", peer, data, (size_t)len, 1);
+}
 
-/* No peer given: the packet goes to the peers of the active outbound rules, and so reaches
- * this engine only when one of those peers is its own name. */
+/* No peer given: the packet goes once to each peer of the active outbound rules. */
 API void send_p2ppkt_native(const uint8_t *data, int len) {
-    int to_self = 0;
+    char *peers[MAX_PEERS];
+    int n = 0;
+    if (!data || len <= 0) return;
     pthread_mutex_lock(&lock);
     if (own_name && rules_active)
-        for (Rule *r = rules; r && !to_self; r = r->next)
-            to_self = r->dir == 0 && r->peer && strcmp(r->peer, own_name) == 0;
-    char *self = to_self ? strdup(own_name) : NULL;
+        for (Rule *r = rules; r && n < MAX_PEERS; r = r->next) {
+            if (r->dir != 0 || !r->peer) continue;
+            int dup = 0;
+            for (int i = 0; i < n; i++) dup |= strcmp(peers[i], r->peer) == 0;
+            if (!dup && (peers[n] = strdup(r->peer)) != NULL) n++;
+        }
     pthread_mutex_unlock(&lock);
-    if (self) deliver(self, data, len);
-    free(self);
+    for (int i = 0; i < n; i++) { send_peer_p2ppkt_native(peers[i], data, len); free(peers[i]); }
 }
 
-/* Nothing arrives from outside this process: the buffer is left as it is. */
+/* Packets from other engines go to the inbound rules' callbacks as they arrive, so there is
+ * nothing to read here: the buffer is left as it is. */
 API void recv_p2ppkt_native(const char *peer, uint8_t *buf, int len) { (void)peer; (void)buf; (void)len; }
