@@ -84,7 +84,8 @@ namespace Tests
                 Assert.Equal("10.0.0.7", mgr.GetIp("bob"));
 
                 // Route rules: a packet to our own name reaches the inbound rule's callback once;
-                // one to another peer is dropped; with the rules switched off nothing arrives.
+                // one to a peer with no open connection is dropped; with the rules switched off
+                // nothing arrives.
                 mgr.AddRouteRule(null, 0, P2PClientManager.ROUTER_PEER_IP, 80, P2PClientManager.PROTOCOL_TCP,
                     P2PClientManager.ROUTER_OUTDIRECTION, "me");
                 mgr.AddRouteRule("0.0.0.1", 3074, "255.255.255.255", 0, P2PClientManager.PROTOCOL_UDP,
@@ -93,7 +94,7 @@ namespace Tests
                     P2PClientManager.ROUTER_INDIRECTION, "me", inPkt);
                 mgr.ApplyRouteRules(true);
                 mgr.SendP2PPkt("me", new byte[] { 1, 2, 3 }, 3);
-                mgr.SendP2PPkt("bob", new byte[] { 4, 5 }, 2);
+                mgr.SendP2PPkt("carol", new byte[] { 4, 5 }, 2);
                 Assert.Equal(new[] { "me:01-02-03" }, packets);
                 mgr.ApplyRouteRules(false);
                 mgr.SendP2PPkt("me", new byte[] { 6 }, 1);
