@@ -86,8 +86,11 @@ EOF
         sleep 0.2
     done
 
-    # What the installer would have set (as start.sh does).
-    csharp -e 'Microsoft.Win32.Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\ZalnoRix\Leaf Community Edition", "CURRENT_VERSION", "3.0.0");' >/dev/null
+    # What the installer would have set (as start.sh does), the install folder this checkout's bin/.
+    mkdir -p "$T/install/Leaf CE"
+    ln -sfn "$ROOT/bin" "$T/install/Leaf CE/bin"
+    LEAF_INSTALL="$T/install" csharp -e 'Microsoft.Win32.Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\ZalnoRix\Leaf Community Edition", "CURRENT_VERSION", "3.0.0");
+        Microsoft.Win32.Registry.SetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\ZalnoRix\Leaf Community Edition", "Install_Dir", System.Environment.GetEnvironmentVariable("LEAF_INSTALL"));' >/dev/null
     getent group Administrator >/dev/null || groupadd Administrator
     id -nG "$(id -un)" | grep -qw Administrator || usermod -aG Administrator "$(id -un)"
 
