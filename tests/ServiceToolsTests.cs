@@ -17,6 +17,7 @@ using Timer = System.Windows.Forms.Timer;
 /// The helper tools: the link runner (014 lnscrunner), the installer helper's command line
 /// (011 LeafRegasm) and the Explorer column handler (005 AddInLeaf).
 /// </summary>
+[Collection("working folder")]
 public class ServiceToolsTests
 {
     public ServiceToolsTests()
