@@ -96,9 +96,22 @@ public class ClientTests
         }
     }
 
-    static string NewUserId()
+    internal static string NewUserId()
     {
         return "u" + Guid.NewGuid().ToString("N").Substring(0, 10);
+    }
+
+    /// <summary>
+    /// Signs the user (password secret1) in as the service does, and waits for the sign-in.
+    /// </summary>
+    internal static void SignIn(MainForm form, string user)
+    {
+        UIEventArgs logIn = new UIEventArgs(EventType.NonInteractiveLogin);
+        logIn.hash["userid"] = user;
+        logIn.hash["password"] = "secret1";
+        form.Update(logIn);
+        Pump(() => !LeafClientApp.Locker.LoginLocker.IsLocked);
+        Assert.Equal(DISPLAY_MODE.Application, form.DISPLAY_MODE);
     }
 
     /// <summary>
@@ -307,12 +320,7 @@ public class ClientTests
             {
                 Assert.True(form.IsInitialized(new SplashManager()));
                 Assert.NotEqual(IntPtr.Zero, form.Handle);
-                UIEventArgs logIn = new UIEventArgs(EventType.NonInteractiveLogin);
-                logIn.hash["userid"] = user;
-                logIn.hash["password"] = "secret1";
-                form.Update(logIn);
-                Pump(() => !LeafClientApp.Locker.LoginLocker.IsLocked);
-                Assert.Equal(DISPLAY_MODE.Application, form.DISPLAY_MODE);
+                SignIn(form, user);
 
                 AddNetwork(form, user, "bob", "cat");
                 Leaf.Controls.NotifyFrame.NotifyFrameControl notifications = Application.OpenForms.OfType<ToastForm>().Single().Controls.OfType<Leaf.Controls.NotifyFrame.NotifyFrameControl>().Single();

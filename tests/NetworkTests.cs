@@ -74,12 +74,7 @@ public class NetworkTests
 
         public void SignIn(string user)
         {
-            UIEventArgs logIn = new UIEventArgs(EventType.NonInteractiveLogin);
-            logIn.hash["userid"] = user;
-            logIn.hash["password"] = "secret1";
-            Form.Update(logIn);
-            Pump(() => !LeafClientApp.Locker.LoginLocker.IsLocked);
-            Assert.Equal(DISPLAY_MODE.Application, Form.DISPLAY_MODE);
+            ClientTests.SignIn(Form, user);
         }
 
         public void SignOut()

@@ -35,11 +35,6 @@ public class PeerTests
         public readonly MainForm Form;
         public readonly string UserId;
 
-        public static string NewUserId()
-        {
-            return "a" + Guid.NewGuid().ToString("N").Substring(0, 10);
-        }
-
         public SignedIn(string userId, string networkOwner = null)
         {
             UserId = userId;
@@ -49,12 +44,7 @@ public class PeerTests
             // The program's own splash manager, through which LeafClientApp.MainWindow is read.
             Assert.True(Form.IsInitialized((SplashManager)typeof(LeafClientApp).GetField("splashmgr", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)));
             Assert.NotEqual(IntPtr.Zero, Form.Handle);
-            UIEventArgs logIn = new UIEventArgs(EventType.NonInteractiveLogin);
-            logIn.hash["userid"] = userId;
-            logIn.hash["password"] = "secret1";
-            Form.Update(logIn);
-            Pump(() => !LeafClientApp.Locker.LoginLocker.IsLocked);
-            Assert.Equal(DISPLAY_MODE.Application, Form.DISPLAY_MODE);
+            SignIn(Form, userId);
 
             AddNetwork(Form, networkOwner ?? userId, "bob");
         }
@@ -95,7 +85,7 @@ public class PeerTests
         try
         {
             // bob serves on 6887 (alice's own server then finds the port taken).
-            string aliceId = SignedIn.NewUserId();
+            string aliceId = NewUserId();
             bob.Start(Path.Combine(dir, "b"), "bob");
             shares(bob, aliceId);
             bob.AddNetwork("net1", aliceId);
@@ -188,7 +178,7 @@ public class PeerTests
         string dir = ShareTests.NewTempDir();
         try
         {
-            using (SignedIn alice = new SignedIn(SignedIn.NewUserId()))
+            using (SignedIn alice = new SignedIn(NewUserId()))
             {
                 // Shown (the first showing hides it again in silent mode), on the Share tab.
                 alice.Form.Show();
