@@ -25,7 +25,6 @@ namespace BrinoTro.ui
     {
         private static readonly Regex NameFormat = new Regex(@"^[A-Za-z0-9_.]+$");
         private static readonly Regex PasswordFormat = new Regex(@"^[A-Za-z0-9_.]{6,}$");
-        private static readonly Regex EmailFormat = new Regex(@"^[^@\s]+@[^@\s]+\.[^@\s]+$");
 
         private Label lblUserId;
         private TextBox tbUserId;
@@ -188,8 +187,9 @@ namespace BrinoTro.ui
 
         /// <summary>
         /// Every field filled in; the id and the names of letters, digits, _ and . only; the
-        /// password of those and at least 6 long, entered twice alike; an e-mail address. The
-        /// first field that fails is named in a message and selected.
+        /// password of those and at least 6 long, entered twice alike; an e-mail address as
+        /// StringUtils.VerifyEmail takes it. The first field that fails is named in a message and
+        /// selected.
         /// </summary>
         private bool ValidateInput()
         {
@@ -206,7 +206,7 @@ namespace BrinoTro.ui
             else if (tbRePassword.Text.Length == 0) { field = tbRePassword; error = Settings.Default.ERR_TB_REENTERPASSWORD; }
             else if (tbRePassword.Text != tbPassword.Text) { field = tbRePassword; error = Settings.Default.ERR_PASSWORDS; }
             else if (tbEmail.Text.Length == 0) { field = tbEmail; error = Settings.Default.ERR_TB_EMAIL; }
-            else if (!EmailFormat.IsMatch(tbEmail.Text)) { field = tbEmail; error = string.Format(Settings.Default.REGISTRATION_DLG_ERR_EMAIL_FORMAT, tbEmail.Tag); }
+            else if (!StringUtils.VerifyEmail(tbEmail.Text)) { field = tbEmail; error = string.Format(Settings.Default.REGISTRATION_DLG_ERR_EMAIL_FORMAT, tbEmail.Tag); }
 
             if (error == null)
                 return true;
