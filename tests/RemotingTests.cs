@@ -27,7 +27,6 @@ using Timer = System.Windows.Forms.Timer;
 /// the service object (006 RallaLixService), by the service object's commands and by a second
 /// start of the client. Both this and the link runner's test set the process's working folder, hence the collection.
 /// </summary>
-[Collection("working folder")]
 public class RemotingTests
 {
     const string DefaultUser = @"HKEY_USERS\.DEFAULT\SOFTWARE\ZalnoRix";

@@ -17,7 +17,6 @@ using Timer = System.Windows.Forms.Timer;
 /// The helper tools: the link runner (014 lnscrunner), the installer helper's command line
 /// (011 LeafRegasm) and the Explorer column handler (005 AddInLeaf).
 /// </summary>
-[Collection("working folder")]
 public class ServiceToolsTests
 {
     public ServiceToolsTests()
@@ -58,7 +57,11 @@ public class ServiceToolsTests
         timer.Tick += scan;
         Application.Idle += scan;
 
-        // With no client running the service would start the install folder's Leaf.exe.
+        // With no client running the service would start the install folder's Leaf.exe: here no
+        // install folder is written (as before the installer runs), so it is the working folder.
+        var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(NorvaLor.LeafBaseRegistry.KEY_LEAFCLIENT);
+        object installDir = key.GetValue(NorvaLor.LeafBaseRegistry.VAL_INSTALLDIR);
+        key.DeleteValue(NorvaLor.LeafBaseRegistry.VAL_INSTALLDIR, false);
         string cwd = Environment.CurrentDirectory;
         Environment.CurrentDirectory = folder;
         try
@@ -74,6 +77,8 @@ public class ServiceToolsTests
             Application.Idle -= scan;
             timer.Dispose();
             Environment.CurrentDirectory = cwd;
+            if (installDir != null) key.SetValue(NorvaLor.LeafBaseRegistry.VAL_INSTALLDIR, installDir);
+            key.Close();
         }
 
         Assert.Equal(NorvaLor.Properties.Settings.Default.INITIALIZING_CAPTION, shown.First());
