@@ -25,7 +25,7 @@ using Timer = System.Windows.Forms.Timer;
 /// The running client's remote-control object (003 LeafService) published by the client's own
 /// code at the registry's RemObj_URL, reached over .NET Remoting by the link runner (014) through
 /// the service object (006 RallaLixService), by the service object's commands and by a second
-/// start of the client. Both this and the link runner's test set the process's working folder, hence the collection.
+/// start of the client.
 /// </summary>
 public class RemotingTests
 {
