@@ -64,7 +64,9 @@ namespace Tests
                 Assert.Contains("opened", events);
                 Assert.Equal("10.11.12.13", mgr.GetIp());
 
-                // An open connection: progress up to connected, and a tunnel IP while it is up.
+                // An open connection to a peer at a known address: progress up to connected, and
+                // a tunnel IP while it is up.
+                mgr.SetP2PParam("peer_ip_alice", "127.0.0.2");
                 Assert.Equal(0, mgr.OpenConn("alice", handler));
                 Assert.Equal("new_try", progress[0]);
                 Assert.Contains("done", progress);

@@ -13,6 +13,7 @@ using LeafClient.ui.controls;
 using LeafModel.p2p;
 using LeafShareContainer;
 using LeafShareContainer.ui;
+using p2pclient;
 using RallaLix.Model;
 using RallaLix.Model.utils;
 using Xunit;
@@ -90,10 +91,15 @@ public class PeerTests
             shares(bob, aliceId);
             bob.AddNetwork("net1", aliceId);
             Assert.Equal(1, bob.StartServer());
+            // The engine reaches bob at 127.0.0.1, which is not the client's own address.
+            P2PClientManager.SetParam("peer_ip_bob", "127.0.0.1");
+            P2PClientManager.SetParam(P2PClientManager.PARAM_PEER_HOST, "127.0.0.2");
             test(bob, aliceId);
         }
         finally
         {
+            P2PClientManager.SetParam("peer_ip_bob", null);
+            P2PClientManager.SetParam(P2PClientManager.PARAM_PEER_HOST, null);
             bob.StopServer(false);
             AppDomain.Unload(bobDomain);
             Directory.Delete(dir, true);

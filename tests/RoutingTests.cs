@@ -20,19 +20,21 @@ public class RoutingTests : IDisposable
     readonly P2PAdapterListener adapter = new P2PAdapterListener(null, null, null);
 
     /// <summary>
-    /// This side is "me", with a connection open to "alice" (so alice has a tunnel IP).
+    /// This side is "me", with a connection open to "alice" at 127.0.0.2 (so alice has a tunnel IP).
     /// </summary>
     public RoutingTests()
     {
         TestEnvironment.Configure();
         Assert.True(engine.Init() >= 0);
         Assert.Equal(0, engine.Start("me", "pw", listener, adapter));
+        engine.SetP2PParam("peer_ip_alice", "127.0.0.2");
         Assert.Equal(0, engine.OpenConn("alice", new P2PConnPgrsHandler()));
     }
 
     public void Dispose()
     {
         engine.Stop();
+        engine.SetP2PParam("peer_ip_alice", null);
         engine.Destroy();
     }
 

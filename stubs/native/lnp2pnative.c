@@ -12,6 +12,9 @@
  *    open; parameter "peer_ip_<peer>" (engine or peer parameters), else the environment
  *    variable LEAF_P2P_PEER_IP_<peer>, else the address the peer's engine last spoke from,
  *    else "127.0.0.1"; -1 and "" when no tunnel is open;
+ *  - an open this engine starts (the open calls without a connection name) fails, as the real
+ *    engine's does with no route to the peer, when none of those addresses is known or it is
+ *    the engine's own IP: the handler's progress_error, no connection kept, -1;
  *  - the peer learns of a connection as from the real engine's server: while started, the
  *    engine listens on UDP <own IP>:<"peer_port", else 6886>; opening a connection to a peer
  *    sends it "OPEN" (its engine calls new_connection, and the peer accepts with
@@ -198,8 +201,8 @@ static int peer_port(void) {
     return p && atoi(p) > 0 ? atoi(p) : DEFAULT_PEER_PORT;
 }
 
-/* Caller holds the lock. The peer's address (malloc'd). */
-static char *peer_addr(const char *peer) {
+/* Caller holds the lock. The address the engine knows for the peer, or NULL. */
+static const char *known_addr(const char *peer) {
     char key[256];
     snprintf(key, sizeof key, "peer_ip_%s", peer);
     const char *ip = param_get(params, key);
@@ -207,7 +210,13 @@ static char *peer_addr(const char *peer) {
     snprintf(key, sizeof key, "LEAF_P2P_PEER_IP_%s", peer);
     if (!ip) ip = getenv(key);
     if (!ip) ip = param_get(learned, peer);
-    return strdup(ip && *ip ? ip : "127.0.0.1");
+    return ip && *ip ? ip : NULL;
+}
+
+/* Caller holds the lock. The peer's address (malloc'd). */
+static char *peer_addr(const char *peer) {
+    const char *ip = known_addr(peer);
+    return strdup(ip ? ip : "127.0.0.1");
 }
 
 /* The largest message: a UDP datagram's payload over IPv4. */
@@ -409,10 +418,29 @@ static Conn *conn_find(const char *peer) {
     return c;
 }
 
+/* Whether an open that this engine starts reaches the peer: its address is known and is not
+ * the engine's own IP. */
+static int reachable(const char *peer) {
+    char own[INET_ADDRSTRLEN], ip[INET_ADDRSTRLEN];
+    if (get_ip_p2p_native(own) != 0) return 0;
+    pthread_mutex_lock(&lock);
+    char *host = dup_or_null(known_addr(peer));
+    pthread_mutex_unlock(&lock);
+    int r = host && write_ip(host, ip) == 0 && strcmp(ip, own) != 0;
+    free(host);
+    return r;
+}
+
 /* enc < 0: not given, so the peer parameter "encryption" decides. */
 static int open_conn(const char *peer, int enc, const char *nconn, const P2PConnPgrsHandler *h) {
     P2PConnPgrsHandler hd;
     if (h) hd = *h; else memset(&hd, 0, sizeof hd); /* the caller frees *h on return */
+    if (!nconn && peer && *peer && !reachable(peer)) {
+        wchar16 *w = to_w16("The peer can't be reached.");
+        if (hd.progress_error) hd.progress_error(0, -1, w);
+        free(w);
+        return -1;
+    }
     pthread_mutex_lock(&lock);
     if (!own_name || !peer || !*peer) { pthread_mutex_unlock(&lock); return -1; }
     if (enc < 0) {
