@@ -113,8 +113,8 @@ namespace LeafClient.ui.controls
 			eml = info.GetString("Email");
 			sts = info.GetInt32( "Status" );
 			invsts = info.GetInt32("InviteStatus");
-			// Deserialization reads VirtualConn back, but only its IsVirtualConn flag is stored
-			// and its user id comes back empty.
+			// Deserialization reads VirtualConn back; only its IsVirtualConn flag and user id
+			// are stored.
 			virtualConn = (VirtualP2PConn)info.GetValue("VirtualConn", typeof(VirtualP2PConn));
 		}
 
@@ -525,8 +525,9 @@ namespace LeafClient.ui.controls
         [System.Security.Permissions.SecurityPermission(System.Security.Permissions.SecurityAction.Demand, SerializationFormatter = true)]
         public void GetObjectData( SerializationInfo info, StreamingContext context )
         {
-            // Only the flag is written, as a string; the user id, task and states are not kept.
+            // Only the flag, as a string, and the user id are written; the task and states are not kept.
             info.AddValue( "IsVirtualConn", IsVirtualConn.ToString() );
+            info.AddValue( "UserId", userId );
         }
 
         public VirtualP2PConn( string userId )
@@ -537,6 +538,13 @@ namespace LeafClient.ui.controls
         protected VirtualP2PConn( SerializationInfo info, StreamingContext context)
         {
                 isVrtConn = info.GetBoolean("IsVirtualConn");
+                foreach (SerializationEntry entry in info)
+                {
+                    if (entry.Name == "UserId" && entry.Value != null)
+                    {
+                        userId = (string)entry.Value;
+                    }
+                }
         }
 
 		public P2PCONN_STATUS ConnStatus
