@@ -33,15 +33,6 @@ namespace LeafClient.ui.helpers
         }
 
         /// <summary>
-        /// The finalizer calls the same Dispose as explicit disposal, so the dialogs may be
-        /// disposed a second time.
-        /// </summary>
-        ~LoginManager()
-        {
-            Dispose();
-        }
-
-        /// <summary>
         /// Initializes with user preferences.
         /// </summary>
         /// <param name="lastUser">Last User.</param>
@@ -185,6 +176,7 @@ namespace LeafClient.ui.helpers
             logindlg.Dispose();
             optionsdlg.Dispose();
             base.Dispose();
+            GC.SuppressFinalize(this);
         }
     }
 }
