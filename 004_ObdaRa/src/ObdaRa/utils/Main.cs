@@ -61,6 +61,7 @@ namespace ObdaRa.Utils
             {
                 case "error": nType.currentType = Error; break;
                 case "licerror": nType.currentType = LicError; break;
+                case "conerror": nType.currentType = ConError; break;
                 case "warning": nType.currentType = Warning; break;
                 case "notify": nType.currentType = Notify; break;
                 case "loggedout": nType.currentType = LoggedOut; break;
