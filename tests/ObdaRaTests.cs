@@ -1,4 +1,6 @@
 using System.Linq;
+using Microsoft.Win32;
+using NorvaLor;
 using System.Windows.Forms;
 using ObdaRa.Licensing;
 using ObdaRa.Utils;
@@ -32,6 +34,39 @@ public class ObdaRaTests
             options.Port = port;
             options.EnableFireWall = true;
             options.SaveOptions();
+        }
+    }
+
+    /// <summary>
+    /// With proxy detection on, the browser's proxy (the user's Internet Settings) is taken; an
+    /// entry may name a host with no port.
+    /// </summary>
+    [Fact]
+    public void OptionsTakeABrowserProxyEntryWithNoPort()
+    {
+        TestEnvironment.Configure();
+        var internet = Registry.CurrentUser.CreateSubKey(@"Software\Microsoft\Windows\CurrentVersion\Internet Settings");
+        var leaf = Registry.CurrentUser.CreateSubKey(LeafBaseRegistry.KEY_LEAFCLIENT);
+        object before = leaf.GetValue(LeafBaseRegistry.VAL_ENABLEPROXY);
+        internet.SetValue("ProxyEnable", 1);
+        internet.SetValue("ProxyServer", "http=proxy;https=gate:443");
+        leaf.SetValue(LeafBaseRegistry.VAL_ENABLEPROXY, "True");
+        try
+        {
+            Options options = Options.Initialize();
+            options.UpdateOptions();
+            Assert.Equal("proxy", options.HttpProxyAddress);
+            Assert.Equal(string.Empty, options.HttpProxyPort);
+            Assert.Equal("443", options.HttpsProxyPort);
+        }
+        finally
+        {
+            internet.DeleteValue("ProxyEnable");
+            internet.DeleteValue("ProxyServer");
+            if (before == null) leaf.DeleteValue(LeafBaseRegistry.VAL_ENABLEPROXY); else leaf.SetValue(LeafBaseRegistry.VAL_ENABLEPROXY, before);
+            internet.Close();
+            leaf.Close();
+            Options.Initialize().UpdateOptions();
         }
     }
 

@@ -359,18 +359,18 @@ namespace ObdaRa.Utils
 
           if (this.proxy.IsDefaultIEProxy)
           {
-            this.httpproxyport = ParseProxyUrl(proxy.DefaultProxy, ProxyType.Http)[1];
+            this.httpproxyport = ProxyPort(proxy.DefaultProxy, ProxyType.Http);
             this.httpproxyadr = ParseProxyUrl(proxy.DefaultProxy, ProxyType.Http)[0];
-            this.httpsproxyport = ParseProxyUrl(proxy.DefaultProxy, ProxyType.Https)[1];
+            this.httpsproxyport = ProxyPort(proxy.DefaultProxy, ProxyType.Https);
             this.httpsproxyadr = ParseProxyUrl(proxy.DefaultProxy, ProxyType.Https)[0];
-            this.socks4proxyport = ParseProxyUrl(proxy.DefaultProxy, ProxyType.Socks4)[1];
+            this.socks4proxyport = ProxyPort(proxy.DefaultProxy, ProxyType.Socks4);
             this.socks4proxyadr = ParseProxyUrl(proxy.DefaultProxy, ProxyType.Socks4)[0];
-            this.socks5proxyport = ParseProxyUrl(proxy.DefaultProxy, ProxyType.Socks5)[1];
+            this.socks5proxyport = ProxyPort(proxy.DefaultProxy, ProxyType.Socks5);
             this.socks5proxyadr = ParseProxyUrl(proxy.DefaultProxy, ProxyType.Socks5)[0];
 
             if (this.socks4proxyadr == String.Empty && this.socks5proxyadr == String.Empty)
             {
-              this.socks4proxyport = ParseProxyUrl(proxy.DefaultProxy, ProxyType.Socks)[1];
+              this.socks4proxyport = ProxyPort(proxy.DefaultProxy, ProxyType.Socks);
               this.socks4proxyadr = ParseProxyUrl(proxy.DefaultProxy, ProxyType.Socks)[0];
             }
           }
@@ -575,6 +575,12 @@ namespace ObdaRa.Utils
     private void UpdateProxySettings()
     {
       proxy = RallaLix.Model.utils.AutomaticProxy.GetProxyFromIESettings();
+    }
+
+    private string ProxyPort(string url, ProxyType type)
+    {
+      string[] parts = ParseProxyUrl(url, type);
+      return parts.Length > 1 ? parts[1] : String.Empty;
     }
     #endregion
 
