@@ -135,8 +135,10 @@ public class ServiceControlManager: IDisposable
             // into this one buffer. lpsaActions is therefore only valid until the buffer is freed.
             ptr = Marshal.AllocHGlobal(8 * 1024);
             int success = Win32API.QueryServiceConfig2(hService, ServiceConfig2InfoLevel.SERVICE_CONFIG_FAILURE_ACTIONS, ptr, 8 * 1024, out dwBytesNeeded);
-            if (success == 0)
+            if (success == 0) {
                 PrintErrorMessage(serviceName, new Win32Exception((Marshal.GetLastWin32Error())).Message);
+                return result;
+            }
             SERVICE_FAILURE_ACTIONS sfa = (SERVICE_FAILURE_ACTIONS)Marshal.PtrToStructure(ptr, typeof(SERVICE_FAILURE_ACTIONS));
             // Only the first action is checked. The result is true when the first failure restarts
             // the service, whatever any later actions are.
