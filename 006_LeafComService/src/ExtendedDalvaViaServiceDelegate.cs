@@ -186,7 +186,7 @@ namespace LeafComService
 
         /// <summary>
         /// A non-null value subscribes TriggerScriptCallback and null unsubscribes it; setting a
-        /// non-null value twice subscribes it twice.
+        /// non-null value again keeps a single subscription.
         /// </summary>
         public Object ScriptCallbackObject
         {
@@ -197,6 +197,7 @@ namespace LeafComService
 
                 if (this.activeXCallbackObject != null)
                 {
+                    this.RemoveEventHandler(this.TriggerScriptCallback, EventCondition.FireToNoSubscriber);
                     this.AddEventHandler(this.TriggerScriptCallback, EventCondition.FireToNoSubscriber);
                 }
                 else
@@ -218,8 +219,8 @@ namespace LeafComService
             lock (eventLock)
             {
                 del = this.srvDelegate;
-                // Only the state is kept; the command passed here is not stored, so replays use
-                // whatever the command field holds.
+                // The command and state are both kept for later replays.
+                this.command = command;
                 this.lastData = state;
             }
             if (del != null)
@@ -240,6 +241,10 @@ namespace LeafComService
             lock (eventLock)
             {
                 theObject = this.activeXCallbackObject;
+            }
+            if (theObject == null)
+            {
+                return;
             }
             Type theType = theObject.GetType();
 
