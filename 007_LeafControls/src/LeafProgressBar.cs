@@ -27,6 +27,7 @@ namespace Leaf.Controls
 		private const int _pbmSetPos = (_wmUser+2);
 		private const int _pbmSetStep = (_wmUser+4);
 		private const int _pbmStepIt = (_wmUser+3);
+		private const int _pbmGetPos = (_wmUser+8);
 		private const int _pbmSetBarColor = _wmUser + 9;
 		private const int _pbmSetBkColor = 0x2000 + 1;
 		private const int _pbsSmooth = 0x00000001;
@@ -97,6 +98,8 @@ namespace Leaf.Controls
 				if(_enableTimer != value)
 				{
 					_enableTimer = value;
+					if (this._tmr == null)
+						InitTimer();
 					this._tmr.Enabled = _enableTimer;
 					// Switching the timer on restarts the bar at zero. Switching it off leaves the
 					// current position.
@@ -243,6 +246,7 @@ namespace Leaf.Controls
 			if (IsReady())
 			{
 				SendMessage(Handle, _pbmStepIt, 0, 0);
+				_pos = SendMessage(Handle, _pbmGetPos, 0, 0);
 			}
 		}
 
