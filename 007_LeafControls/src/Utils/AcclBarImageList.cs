@@ -48,8 +48,11 @@ namespace Leaf.Controls.Utils
         try
         {
           // The copy is what goes into the list, not the image returned by FromFile.
-          Bitmap bm = new Bitmap(Image.FromFile(name));
-          list.Images.Add(bm);
+          using (Image img = Image.FromFile(name))
+          {
+            Bitmap bm = new Bitmap(img);
+            list.Images.Add(bm);
+          }
         }
         catch
         {
