@@ -33,6 +33,11 @@ namespace Leaf.Controls.Utils
 
     protected override void Dispose(bool disposing)
     {
+      if (disposing && flashTimer != null)
+      {
+        flashTimer.Enabled = false;
+        flashTimer.Dispose();
+      }
       base.Dispose(disposing);
     }
 
