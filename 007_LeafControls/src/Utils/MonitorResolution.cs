@@ -29,16 +29,19 @@ namespace Leaf.Controls.Utils
         }
 
         /// <summary>
-        /// Only left and top change from new Rect(): left adds up every monitor's left, top keeps
-        /// the largest top. Right and bottom are never set.
+        /// Returns the smallest rectangle that holds every monitor. An empty list gives new Rect().
         /// </summary>
         public Rect CalculateUnitedDesktop(List<MonitorInfo> monitorsInfo)
         {
             Rect rc = new Rect();
+            bool first = true;
             foreach (var mi in monitorsInfo)
             {
-                rc.left += mi.monitor.left;
-                rc.top = Math.Max(rc.top, mi.monitor.top);
+                rc.left = first ? mi.monitor.left : Math.Min(rc.left, mi.monitor.left);
+                rc.top = first ? mi.monitor.top : Math.Min(rc.top, mi.monitor.top);
+                rc.right = first ? mi.monitor.right : Math.Max(rc.right, mi.monitor.right);
+                rc.bottom = first ? mi.monitor.bottom : Math.Max(rc.bottom, mi.monitor.bottom);
+                first = false;
             }
             return rc;
         }
