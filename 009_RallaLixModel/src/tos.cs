@@ -64,7 +64,11 @@ namespace RallaLix.Model
 		/// <returns>True if the 2 TypeOfShares have the same type</returns>
 		public static bool operator ==(TypeOfShare st1, TypeOfShare st2) 
 		{
-			// If either is null, return false.
+			// If both are null, return true; if only one is null, return false.
+			if ((object)st1 == null && (object)st2 == null)
+			{
+				return true;
+			}
 			if ((object)st1 == null || (object)st2 == null)
 			{
 				return false;
@@ -82,7 +86,7 @@ namespace RallaLix.Model
 		/// <returns>True if the 2 TypeOfShares have different types</returns>
 		public static bool operator !=(TypeOfShare st1, TypeOfShare st2) 
 		{
-			return !(st1.currentType == st2.currentType);
+			return !(st1 == st2);
 		}
 
 		public override string ToString()
