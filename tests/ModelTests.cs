@@ -102,6 +102,10 @@ public class ModelTests
             Assert.Equal(UpdateState.UpdateAvailable, manager.CheckVersion(null, false, null));
             available = "2.0.1";
             Assert.Equal(UpdateState.Ok, manager.CheckVersion(null, false, null));
+            // Parts compare as numbers: 2.0.10 is newer than 2.0.9.
+            key.SetValue(LeafBaseRegistry.VAL_CURRENT_VERSION, "2.0.9");
+            available = "2.0.10";
+            Assert.Equal(UpdateState.UpdateAvailable, manager.CheckVersion(null, false, null));
         }
         finally
         {

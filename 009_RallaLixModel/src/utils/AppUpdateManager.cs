@@ -90,29 +90,29 @@ namespace RallaLix.Model.utils
 
                     Configuration.Instance.LastCheckedVersion = this.AvailableVer;
 
-					if(String.Compare(current, this.AvailableVer) == 0) 
+					if(CompareVersions(current, this.AvailableVer) == 0) 
 						return UpdateState.NOTHING;
 
 					// compare version
-					if(String.Compare(current, this.RequiredVer) < 0) 
+					if(CompareVersions(current, this.RequiredVer) < 0) 
 					{
-						if(String.Compare(current, this.UpgradeVer) < 0) 
+						if(CompareVersions(current, this.UpgradeVer) < 0) 
 						{
 							return UpdateState.UPDATE;
 						}
-						if(String.Compare(current, this.UpgradeVer) >= 0) 
+						if(CompareVersions(current, this.UpgradeVer) >= 0) 
 						{
 							return UpdateState.UPGRADE;
 						}
 					}
 					
-					if(String.Compare(this.RequiredVer, current) <= 0 && String.Compare(current, this.AvailableVer) < 0) 
+					if(CompareVersions(this.RequiredVer, current) <= 0 && CompareVersions(current, this.AvailableVer) < 0) 
 					{
-						if(String.Compare(current, this.UpgradeVer) < 0) 
+						if(CompareVersions(current, this.UpgradeVer) < 0) 
 						{
 							return UpdateState.UPDATE;
 						}
-						if(String.Compare(current, this.UpgradeVer) >= 0) 
+						if(CompareVersions(current, this.UpgradeVer) >= 0) 
 						{
 							return UpdateState.UPGRADE;
 						}
@@ -128,6 +128,27 @@ namespace RallaLix.Model.utils
 				Configuration.Instance.ToConsole("When checking of the version have occured error {0}", ex.Message);
 				return UpdateState.NOTHING;
 			}
+		}
+
+		private static int CompareVersions(string a, string b)
+		{
+			string[] pa = a.Split('.');
+			string[] pb = b.Split('.');
+			for (int i = 0; i < Math.Max(pa.Length, pb.Length); i++)
+			{
+				string sa = i < pa.Length ? pa[i] : "0";
+				string sb = i < pb.Length ? pb[i] : "0";
+				long na, nb;
+				int c;
+				if (long.TryParse(sa, NumberStyles.Integer, CultureInfo.InvariantCulture, out na) &&
+					long.TryParse(sb, NumberStyles.Integer, CultureInfo.InvariantCulture, out nb))
+					c = na.CompareTo(nb);
+				else
+					c = String.CompareOrdinal(sa, sb);
+				if (c != 0)
+					return c;
+			}
+			return 0;
 		}
 
 		#endregion
