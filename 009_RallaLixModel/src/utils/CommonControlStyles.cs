@@ -16,10 +16,9 @@ namespace RallaLix.Model.utils {
         CCS_VERT = 0x00000080,
         CCS_LEFT = (0x00000080 | 0x00000001),
         /// <summary>
-        /// The 0 adds nothing, so CCS_RIGHT is 0x82, the same as CCS_NOMOVEX. Enum.ToString may
-        /// return either name for that value.
+        /// CCS_RIGHT is 0x83, which is VERT and BOTTOM together, distinct from CCS_NOMOVEX.
         /// </summary>
-        CCS_RIGHT = (0x00000080 | 0x00000000 | 0x00000002),
+        CCS_RIGHT = (0x00000080 | 0x00000001 | 0x00000002),
         CCS_NOMOVEX = (0x00000080 | 0x00000002)
     }
 }
