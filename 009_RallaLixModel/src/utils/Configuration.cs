@@ -386,9 +386,6 @@ namespace RallaLix.Model.utils
 				{
 					ProcessStartInfo info = new ProcessStartInfo(fba.Get(), uri);
 					Console.WriteLine(info.Arguments);
-					if(Environment.OSVersion.Version.Major >= 6)
-						info.Verb = "runas"; // this run the exe in elevation mode without UAP (Vista)
-
 					info.WindowStyle = ProcessWindowStyle.Normal;
 					info.UseShellExecute = true;
 		
