@@ -163,6 +163,8 @@ namespace RallaLix.Model.utils
         {
             if (!IsEmpty)
             {
+                timer.Stop();
+                timer.Dispose();
                 Reset();
                 lockObject = null;
             }
