@@ -83,7 +83,7 @@ namespace RallaLix.Model.utils
                     p.Id,
                     fs.SafeFileHandle.DangerousGetHandle(),
                     mArgs.type,
-                    mMei.ClientPointers ? exPtr : IntPtr.Zero,
+                    mMei.ExceptionPointers != IntPtr.Zero ? exPtr : IntPtr.Zero,
                     IntPtr.Zero,
                     IntPtr.Zero);
                 
