@@ -84,7 +84,7 @@ namespace RallaLix.Model.utils
                     }
                     while (notFound);
 
-                    return info;
+                    return info.BindName.Equals(guid) ? info : null;
 
                 }
             }
