@@ -23,6 +23,7 @@ namespace RallaLix.Model.utils
 		private MethodThread mthThread;
 		private ThreadAbortState threadAbortedState;
 		private bool exit;
+		private bool disposed_;
 
 		#endregion
 
@@ -78,7 +79,7 @@ namespace RallaLix.Model.utils
 
 		protected void timer_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
 		{
-			MessageBox.Show("Something is hanging on at p2p.");
+			Abort();
 		}
 		#endregion
 
@@ -128,6 +129,9 @@ namespace RallaLix.Model.utils
 		public void DelayedAbort(bool exit)
 		{
 			this.exit = exit;
+
+			if (disposed_)
+				return;
 
 			timer_.Stop();
 
@@ -192,6 +196,7 @@ namespace RallaLix.Model.utils
 			timer_.Stop();
 			timer_.Elapsed -= new System.Timers.ElapsedEventHandler(this.timer_Elapsed);
 			timer_.Dispose();
+			disposed_ = true;
 			threadAbortedState = ThreadAbortState.None;
 
 			treadcontainer_ = null;
