@@ -21,7 +21,7 @@ namespace RallaLix.Model.utils.UI
     #endregion
     ~BaseWindow()
     {
-      Dispose();
+      Dispose( false );
     }
 
     protected override void Dispose(bool disposing)
