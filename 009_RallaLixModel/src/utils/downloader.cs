@@ -42,7 +42,7 @@ namespace RallaLix.Model.utils
         {
             try
             {
-                if(!uri.StartsWith("http://"))
+                if(!uri.StartsWith("http://") && !uri.StartsWith("https://"))
                     uri = "http://" +uri;
 
                 WebRequest req = WebRequest.Create(uri);
