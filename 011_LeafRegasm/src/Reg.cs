@@ -63,8 +63,9 @@ namespace LeafRegasm
                     }
                 }
             }
-            catch
+            catch (Exception e)
             {
+                MessageBox.Show(e.Message);
 
             }
 
@@ -78,8 +79,9 @@ namespace LeafRegasm
                     }
                 }
             }
-            catch
+            catch (Exception e)
             {
+                MessageBox.Show(e.Message);
 
             }
 
@@ -93,8 +95,9 @@ namespace LeafRegasm
                     }
                 }
             }
-            catch
+            catch (Exception e)
             {
+                MessageBox.Show(e.Message);
 
             }
 
@@ -311,8 +314,9 @@ namespace LeafRegasm
                 FileInfo f_path = new FileInfo(files);
                 // The file name without its extension is loaded by partial name, and the path in
                 // the arguments is replaced by the loaded assembly's location.
-                Assembly assembly = Assembly.LoadWithPartialName(f_path.Name.Replace(f_path.Extension, ""));
-                param = param.Replace(files, assembly.Location);
+                Assembly assembly = Assembly.LoadWithPartialName(Path.GetFileNameWithoutExtension(f_path.Name));
+                if (assembly != null)
+                    param = param.Replace(files, assembly.Location);
             }
 
             ProcessStartInfo pn = new ProcessStartInfo(path, param);
