@@ -76,10 +76,10 @@ namespace ObdaRa.Utils
 
         public static bool operator ==(NotificationType st1, NotificationType st2)
         {
-            // Returns false when either side is null, including when both are null.
+            // Two nulls are equal; a null and an instance are not.
             if (object.ReferenceEquals(st1, null) || object.ReferenceEquals(st2, null))
             {
-                return false;
+                return object.ReferenceEquals(st1, st2);
             }
             // Equality compares the kind text only, so separately created instances of the same
             // kind are equal.
