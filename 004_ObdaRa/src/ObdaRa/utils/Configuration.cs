@@ -266,10 +266,6 @@ namespace ObdaRa.Utils
                 psi.Arguments = uri;
                 Console.WriteLine(psi.Arguments);
 
-                //UAC (Vista, Windows 7)
-                if (Environment.OSVersion.Version.Major >= 6)
-                    psi.Verb = "runas";
-
                 psi.WindowStyle = ProcessWindowStyle.Normal;
                 psi.UseShellExecute = true;
 
@@ -283,8 +279,7 @@ namespace ObdaRa.Utils
                 return true;
             }
             catch (Exception ex) {
-                // Failures, including the user declining elevation, return false with the message
-                // instead of throwing.
+                // Failures return false with the message instead of throwing.
                 message = ex.Message;
                 ToConsole(ex.Message);
                 return false;
@@ -299,15 +294,11 @@ namespace ObdaRa.Utils
         /// <returns></returns>
         public virtual bool StartExplorer(string uri, out string message) {
             try {
-                // Same steps as StartProcess: explorer with the given argument, elevated on
-                // Windows 6.0 and later.
+                // Same steps as StartProcess: explorer with the given argument, with the current
+                // user's rights.
                 ProcessStartInfo psi = new ProcessStartInfo("explorer");
                 psi.Arguments = uri;
                 Console.WriteLine(psi.Arguments);
-
-                //UAC (Vista, Windows 7)
-                if (Environment.OSVersion.Version.Major >= 6)
-                    psi.Verb = "runas";
 
                 psi.WindowStyle = ProcessWindowStyle.Normal;
                 psi.UseShellExecute = true;
