@@ -1,5 +1,5 @@
 #!/bin/bash
-# Tries the peer jobs (issue 9) with two clients on this machine, each in a network namespace of
+# Tries the peer jobs with two clients on this machine, each in a network namespace of
 # its own (a client owns TCP 6887/6888 and UDP 6886, so two can't share one namespace):
 #   leafA 10.77.0.1 <- veth pair -> leafB 10.77.0.2
 # The datastore stand-in runs in the root namespace on 127.0.0.1:18780; a small forwarder makes it
