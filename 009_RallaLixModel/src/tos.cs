@@ -64,14 +64,10 @@ namespace RallaLix.Model
 		/// <returns>True if the 2 TypeOfShares have the same type</returns>
 		public static bool operator ==(TypeOfShare st1, TypeOfShare st2) 
 		{
-			// If both are null, return true; if only one is null, return false.
-			if ((object)st1 == null && (object)st2 == null)
-			{
-				return true;
-			}
+			// Two nulls are equal; a null and an instance are not.
 			if ((object)st1 == null || (object)st2 == null)
 			{
-				return false;
+				return (object)st1 == (object)st2;
 			}
 			
 			// Return true if the fields match:
