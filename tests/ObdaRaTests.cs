@@ -84,6 +84,8 @@ public class ObdaRaTests
         string cipher = Crypt.Encrypt_Symmetric("alice:secret", "pass phrase");
         Assert.NotEqual("alice:secret", cipher);
         Assert.Equal("alice:secret", Crypt.Decrypt_Symmetric(cipher, "pass phrase"));
+        // A proxy account is no ASCII-only text.
+        Assert.Equal("jörg:grüße", Crypt.Decrypt_Symmetric(Crypt.Encrypt_Symmetric("jörg:grüße", "pass phrase"), "pass phrase"));
     }
 
     /// <summary>

@@ -17,7 +17,7 @@ namespace ObdaRa.Utils
 
         public static string Encrypt_Symmetric(string data, byte[] key)
         {
-            ASCIIEncoding encoder = new ASCIIEncoding();
+            UTF8Encoding encoder = new UTF8Encoding();
             RijndaelManaged rijndaelCipher = new RijndaelManaged();
             byte[] encryptedData, plainText;
             byte[] iv = new byte[16];
@@ -43,7 +43,7 @@ namespace ObdaRa.Utils
 
         public static string Decrypt_Symmetric(string data, byte[] key)
         {
-            ASCIIEncoding encoder = new ASCIIEncoding();
+            UTF8Encoding encoder = new UTF8Encoding();
             RijndaelManaged rijndaelCipher = new RijndaelManaged();
 
             byte[] encryptedData, plainText;
@@ -53,7 +53,9 @@ namespace ObdaRa.Utils
             MemoryStream memoryStream = new MemoryStream(encryptedData);
             CryptoStream cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read);
             plainText = new byte[encryptedData.Length];
-            cryptoStream.Read(plainText, 0, plainText.Length);
+            int read = 0, count;
+            while ((count = cryptoStream.Read(plainText, read, plainText.Length - read)) > 0)
+                read += count;
             return RallaLix.Model.utils.StringUtils.RemoveEndOfStr(encoder.GetString(plainText));
         }
 
