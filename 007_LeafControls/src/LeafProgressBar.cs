@@ -79,7 +79,7 @@ namespace Leaf.Controls
 				_tmr.Enabled = false;
 				_tmr.Tick -= new EventHandler(this._tmr_Tick);
 			}
-			base.Dispose (true);
+			base.Dispose (disposing);
 		}
 
 		#region properties

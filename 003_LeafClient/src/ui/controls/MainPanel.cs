@@ -104,9 +104,8 @@ namespace LeafClient.ui.controls
 		
 		~MainPanel()
 		{
-			// The finalizer calls Dispose(true) from the finalizer thread, so the managed cleanup
-			// and event removal below can run off the UI thread.
-			Dispose(true);
+			// Runs on the finalizer thread, so no control is touched: only unmanaged cleanup.
+			Dispose(false);
 		}
 
         #endregion
@@ -386,16 +385,18 @@ namespace LeafClient.ui.controls
 		protected override void Dispose( bool disposing )
 		{
             //Removes event's listners
-            tlbMain.ButtonClick -= new System.Windows.Forms.ToolBarButtonClickEventHandler(tlbMain_ButtonClick);
-            barCollection.BarClick -= new Leaf.Components.Controls.ExplorerBarClickEventHandler(barCollection_BarClick);
-            miCon_OpenNet.Click -= new EventHandler(miCon_OpenNet_Click);
-            miCon_DeleteNet.Click -= new EventHandler(miCon_DeleteNet_Click);
-            miCon_Connect.Click -= new EventHandler(miCon_Connect_Click);
-            statusBar.DoubleClick -= new EventHandler(statusBar_DoubleClick);
-            statusBar.MouseMove -= new MouseEventHandler(statusBar_MouseDown);
+            if (disposing)
+            {
+                tlbMain.ButtonClick -= new System.Windows.Forms.ToolBarButtonClickEventHandler(tlbMain_ButtonClick);
+                barCollection.BarClick -= new Leaf.Components.Controls.ExplorerBarClickEventHandler(barCollection_BarClick);
+                miCon_OpenNet.Click -= new EventHandler(miCon_OpenNet_Click);
+                miCon_DeleteNet.Click -= new EventHandler(miCon_DeleteNet_Click);
+                miCon_Connect.Click -= new EventHandler(miCon_Connect_Click);
+                statusBar.DoubleClick -= new EventHandler(statusBar_DoubleClick);
+                statusBar.MouseMove -= new MouseEventHandler(statusBar_MouseDown);
+            }
 			
-			// Base disposal always receives true, whatever value was passed in.
-			base.Dispose(true);
+			base.Dispose(disposing);
 		}
 
 		#endregion
