@@ -29,6 +29,7 @@ namespace Leaf.Controls
 		private const int _pbmStepIt = (_wmUser+3);
 		private const int _pbmGetPos = (_wmUser+8);
 		private const int _pbmSetBarColor = _wmUser + 9;
+		private const int _pbmSetMarquee = (_wmUser+10);
 		private const int _pbmSetBkColor = 0x2000 + 1;
 		private const int _pbsSmooth = 0x00000001;
 		private const int _pbsVertical = 0x00000004;
@@ -287,6 +288,9 @@ namespace Leaf.Controls
 			SetPos(_pos);
 			SetStep(_step);
 			SetColors(ForeColor, BackColor);
+			// The marquee style alone draws no animation until the bar is told to start it.
+			if (_marquee)
+				SendMessage(Handle, _pbmSetMarquee, 1, 0);
 		}
 
 		protected override void OnForeColorChanged (EventArgs e)
