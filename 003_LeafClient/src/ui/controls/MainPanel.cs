@@ -633,14 +633,16 @@ namespace LeafClient.ui.controls
                 return;
             }
             
-			// A specific contact that is online, not pending an invite and not the placeholder
-			// only gets its own connect task; the whole-network loop below is skipped and
-			// P2PConnected is left unchanged.
+			// A specific contact only gets its own connect task, and only when it is online, not
+			// pending an invite and not the placeholder; the whole-network loop below is skipped
+			// and P2PConnected is left unchanged.
 			if (cont !=null && cont.Status == (int)UserState.isConnected && cont.InviteStatus == 0 && cont.UserID != DEFAULTID.DefMember)
 			{	
 				cont.VirtualConn.ConnTask = P2PCONN_TASK.CONN;
 				return;
 			}
+			if (cont != null)
+				return;
 
 			// Without a specific contact, every online, non-invited, real member of the network
 			// gets a connect task, except members whose virtual connection is already established,
