@@ -83,4 +83,30 @@ public class ControlsTests
             }
         }
     }
+
+    /// <summary>
+    /// The splash's text bar: started before any text, then disposed while running.
+    /// </summary>
+    [Fact]
+    public void TextBarTicksWithNoTextAndStopsWithItsDisposal()
+    {
+        var bar = new TextProgressBar();
+        Control label = bar.Controls[0];
+        bar.Start();
+        Pump(400);
+        bar.AppendText(new[] { "a", "b", "c" });
+        bar.Dispose();
+        Pump(1000);
+        Assert.Equal("a", label.Text);
+    }
+
+    static void Pump(int milliseconds)
+    {
+        DateTime end = DateTime.Now.AddMilliseconds(milliseconds);
+        while (DateTime.Now < end)
+        {
+            Application.DoEvents();
+            System.Threading.Thread.Sleep(10);
+        }
+    }
 }

@@ -38,6 +38,9 @@ namespace Leaf.Controls
 		
 		protected override void Dispose(bool disposing)
 		{
+			// An enabled timer keeps ticking, and keeps the bar alive, until it is disposed.
+			if (disposing)
+				this.flashTimer.Dispose();
 			base.Dispose (disposing);
 		}
 
@@ -119,7 +122,10 @@ namespace Leaf.Controls
 
 		private void flashTimer_Tick(object sender, EventArgs e)
 		{
-			// Wraps the index. With 22 texts it runs 0 to 21, then returns to 0.
+			// Wraps the index. With 22 texts it runs 0 to 21, then returns to 0. With none, the
+			// label keeps its text.
+			if (this.textList.Count == 0)
+				return;
 			if (this.tickIndex == this.textList.Count)
 				this.tickIndex = 0;
 			
