@@ -114,4 +114,17 @@ public class ModelTests
             key.Close();
         }
     }
+
+    [Fact]
+    public void AWorkerThreadAbortedIsReportedAbortedOnceItHasStopped()
+    {
+        TestEnvironment.Configure();
+        var running = new ManualResetEvent(false);
+        var worker = new ThreadHelper(() => { running.Set(); Thread.Sleep(Timeout.Infinite); }, 60000);
+        worker.Start();
+        running.WaitOne();
+        worker.Abort();
+        worker.Join();
+        Assert.True(worker.IsThreadAborted);
+    }
 }

@@ -117,8 +117,9 @@ namespace RallaLix.Model.utils
 		{
 			if(threadAbortedState == ThreadAbortState.None)
 			{
-				thread_.Abort();
+				// Set before the abort: the thread may mark itself Aborted before Abort returns.
 				threadAbortedState = ThreadAbortState.Aborting;
+				thread_.Abort();
 				return;
 			}
 			if(!exit)
@@ -197,7 +198,8 @@ namespace RallaLix.Model.utils
 			timer_.Elapsed -= new System.Timers.ElapsedEventHandler(this.timer_Elapsed);
 			timer_.Dispose();
 			disposed_ = true;
-			threadAbortedState = ThreadAbortState.None;
+			if (threadAbortedState != ThreadAbortState.Aborted)
+				threadAbortedState = ThreadAbortState.None;
 
 			treadcontainer_ = null;
 		}
