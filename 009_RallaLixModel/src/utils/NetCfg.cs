@@ -118,6 +118,8 @@ namespace RallaLix.Model.utils
                     return false;
                 }
 
+                // Both values are DWORDs: the number the string gives is stored, not its characters.
+                int status = Convert.ToInt32(mStatus), deviceType = Convert.ToInt32(type);
                 IntPtr retVal;
                 if (!Win32ErrorHelper.VerifyResult(m_netCfgComponent.OpenParamKey(out retVal)))
                 {
@@ -128,8 +130,8 @@ namespace RallaLix.Model.utils
                     "MediaStatus",
                     0,
                     RegistryValueKind.DWord,
-                    mStatus,
-                    (mStatus.Length + 1) * Marshal.SystemDefaultCharSize)
+                    ref status,
+                    sizeof(int))
                     ))
                 {
                     return false;
@@ -139,8 +141,8 @@ namespace RallaLix.Model.utils
                     "*NdisDeviceType",
                     0,
                     RegistryValueKind.DWord,
-                    type,
-                    (type.Length + 1) * Marshal.SystemDefaultCharSize))
+                    ref deviceType,
+                    sizeof(int)))
                     )
                 {
                     return false;
