@@ -3,6 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using MivoRia.p2p.Share;
 using RallaLix.Model;
@@ -289,6 +292,30 @@ public class ShareTests
             Hashtable message = peers.Alice.WaitFor("ChatMessage");
             Assert.Equal("bob", message["userId"]);
             Assert.Equal("Grüße, alice", message["message"]);
+        }
+
+        /// <summary>
+        /// A peer on 127.0.0.2 whose message comes in two pieces, split inside a character; the
+        /// second time alice's reader is surely waiting when the first piece comes.
+        /// </summary>
+        [Fact]
+        public void AMessageInPiecesIsReadWhole()
+        {
+            using (var raw = new TcpClient(new IPEndPoint(IPAddress.Parse("127.0.0.2"), 0)))
+            {
+                raw.Connect("127.0.0.1", UserConnection.PORT_NUMBER);
+                foreach (int pause in new[] { 0, 300 })
+                {
+                    byte[] bytes = Encoding.UTF8.GetBytes("MESSAGE|network=net1|userId=carol|BODY$Grüße\r\n");
+                    int half = Array.IndexOf(bytes, (byte)0xC3) + 1;
+                    raw.GetStream().Write(bytes, 0, half);
+                    Thread.Sleep(pause);
+                    raw.GetStream().Write(bytes, half, bytes.Length - half);
+                    Hashtable message = peers.Alice.WaitFor("ChatMessage");
+                    Assert.Equal("carol", message["userId"]);
+                    Assert.Equal("Grüße", message["message"]);
+                }
+            }
         }
     }
 }

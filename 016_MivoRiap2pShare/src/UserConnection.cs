@@ -40,6 +40,9 @@ namespace MivoRia.p2p.Share
 
         // 읽기 버퍼
         private Byte[] readBuffer = new Byte[COUNT_BYTE_READ];
+        // Keeps a character split between two reads until its last byte comes.
+        private Decoder readDecoder = Encoding.UTF8.GetDecoder();
+        private Char[] readChars = new Char[Encoding.UTF8.GetMaxCharCount(COUNT_BYTE_READ)];
 
         private Queue notifyList = new Queue();
 
@@ -203,19 +206,22 @@ namespace MivoRia.p2p.Share
                     // 읽은 데이터가 담길 스트링 변수
                     String allData = String.Empty;
 
-                    // 서버에서 올 데이터를 기다림
+                    // 총 읽은 바이트 수
+                    int count;
+
+                    // 서버에서 올 데이터를 기다림: every message ends with CRLF, so a message
+                    // that comes in several segments is read whole.
                     do
                     {
                         // 해당 클라이언트가 연결 상태일 동안만 읽도록 함
                         if ((client == null) || (client.IsConnected == false)) return;
 
-                        // 총 읽은 바이트 수
-                        int count = client.GetStream().Read(readBuffer, 0, readBuffer.Length);
+                        count = client.GetStream().Read(readBuffer, 0, readBuffer.Length);
 
                         // 읽은 데이터를 문자열 데이터에 더함
-                        allData += Encoding.UTF8.GetString(readBuffer, 0, count);
+                        allData += new String(readChars, 0, readDecoder.GetChars(readBuffer, 0, count, readChars, 0));
 
-                    } while (client.GetStream().DataAvailable);
+                    } while (count > 0 && (client.GetStream().DataAvailable || !allData.EndsWith("\r\n")));
 
                     // Read returns 0 bytes when the peer closes, giving an empty string, which is
                     // reported as a socket error unless the close was local.
@@ -230,6 +236,8 @@ namespace MivoRia.p2p.Share
             catch (Exception exc)
             {
                 Configuration.Instance.ToConsole("UserConnection.ReadData Exception: {0}", exc.Message);
+                // A reset connection is reported as a close is.
+                VerifyConnection(String.Empty);
             }          
         }
 
