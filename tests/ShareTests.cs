@@ -304,10 +304,10 @@ public class ShareTests
             using (var raw = new TcpClient(new IPEndPoint(IPAddress.Parse("127.0.0.2"), 0)))
             {
                 raw.Connect("127.0.0.1", UserConnection.PORT_NUMBER);
+                byte[] bytes = Encoding.UTF8.GetBytes("MESSAGE|network=net1|userId=carol|BODY$Grüße\r\n");
+                int half = Array.IndexOf(bytes, (byte)0xC3) + 1;
                 foreach (int pause in new[] { 0, 300 })
                 {
-                    byte[] bytes = Encoding.UTF8.GetBytes("MESSAGE|network=net1|userId=carol|BODY$Grüße\r\n");
-                    int half = Array.IndexOf(bytes, (byte)0xC3) + 1;
                     raw.GetStream().Write(bytes, 0, half);
                     Thread.Sleep(pause);
                     raw.GetStream().Write(bytes, half, bytes.Length - half);

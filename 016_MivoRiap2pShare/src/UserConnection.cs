@@ -221,7 +221,7 @@ namespace MivoRia.p2p.Share
                         // 읽은 데이터를 문자열 데이터에 더함
                         allData += new String(readChars, 0, readDecoder.GetChars(readBuffer, 0, count, readChars, 0));
 
-                    } while (count > 0 && (client.GetStream().DataAvailable || !allData.EndsWith("\r\n")));
+                    } while (count > 0 && (client.GetStream().DataAvailable || !allData.EndsWith("\r\n", StringComparison.Ordinal)));
 
                     // Read returns 0 bytes when the peer closes, giving an empty string, which is
                     // reported as a socket error unless the close was local.

@@ -636,13 +636,12 @@ namespace LeafClient.ui.controls
 			// A specific contact only gets its own connect task, and only when it is online, not
 			// pending an invite and not the placeholder; the whole-network loop below is skipped
 			// and P2PConnected is left unchanged.
-			if (cont !=null && cont.Status == (int)UserState.isConnected && cont.InviteStatus == 0 && cont.UserID != DEFAULTID.DefMember)
+			if (cont !=null)
 			{	
-				cont.VirtualConn.ConnTask = P2PCONN_TASK.CONN;
+				if (cont.Status == (int)UserState.isConnected && cont.InviteStatus == 0 && cont.UserID != DEFAULTID.DefMember)
+					cont.VirtualConn.ConnTask = P2PCONN_TASK.CONN;
 				return;
 			}
-			if (cont != null)
-				return;
 
 			// Without a specific contact, every online, non-invited, real member of the network
 			// gets a connect task, except members whose virtual connection is already established,
